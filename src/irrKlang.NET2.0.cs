@@ -1,0 +1,945 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.ConstrainedExecution;
+using System.Runtime.InteropServices;
+using System.Security;
+internal unsafe partial class Module1
+{
+    [DllImport("MSVCR80.dll", CallingConvention = CallingConvention.Cdecl)]
+    [SuppressUnmanagedCodeSecurity]
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    public static extern void* _encode_pointer(void* p0);
+    [DllImport("MSVCR80.dll", CallingConvention = CallingConvention.Cdecl)]
+    [SuppressUnmanagedCodeSecurity]
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    public static extern void* _decode_pointer(void* p0);
+    [DllImport("MSVCR80.dll", CallingConvention = CallingConvention.Cdecl)]
+    [SuppressUnmanagedCodeSecurity]
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    public static extern void* _encoded_null();
+    [FixedAddressValueType]
+    internal static int uninitialized = 0;
+    [FixedAddressValueType]
+    internal static b.Progress.State vtablesState = default(b.Progress.State);
+    [FixedAddressValueType]
+    internal static bool isDefaultDomain = false;
+    [FixedAddressValueType]
+    internal static b.Progress.State nativeState = default(b.Progress.State);
+    [FixedAddressValueType]
+    internal static int initialized = 0;
+    [FixedAddressValueType]
+    internal static b.Progress.State perProcessState = default(b.Progress.State);
+    [FixedAddressValueType]
+    internal static b.Progress.State perAppDomainState = default(b.Progress.State);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void* _getFiberPtrId();
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void _amsg_exit(int p0);
+    [FixedAddressValueType]
+    internal static uint __exit_list_size_app_domain = 0;
+    [FixedAddressValueType]
+    internal static delegate*<void>* __onexitbegin_app_domain = null;
+    [FixedAddressValueType]
+    internal static delegate*<void>* __onexitend_app_domain = null;
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void __security_init_cookie();
+    [FixedAddressValueType]
+    internal static void* lockHandle = null;
+    [FixedAddressValueType]
+    internal static int lockRefCount = 0;
+    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void Sleep(uint p0);
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void ThrowModuleLoadException(string p0, Exception p1);
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void ThrowModuleLoadException(string p0);
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void RaiseModuleFailure();
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void ThrowNestedModuleLoadException(Exception p0, Exception p1);
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void RegisterModuleUninitializer(EventHandler p0);
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void _cexit();
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void terminate();
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern int __CxxQueryExceptionSize();
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern int __CxxDetectRethrow(void* p0);
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void __CxxUnregisterExceptionObject(void* p0, int p1);
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern int __CxxExceptionFilter(void* p0, void* p1, int p2, void* p3);
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern int __CxxRegisterExceptionObject(void* p0, void* p1);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    [return: MarshalAs(UnmanagedType.U1)]
+    public static extern bool ConvertWideString(char* p0, sbyte* p1, int p2);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern irrklang.IAudioRecorder* CreateAudioRecorder(irrklang.ISoundEngine* p0, int p1, sbyte* p2, sbyte* p3);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void* DeleteRefCounted(irrklang.IRefCounted* p0, uint p1);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void DestroyFileReader(irrklang.IFileReader* p0);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void* DeleteFileReader(irrklang.IFileReader* p0, uint p1);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern irrklang.IFileReader* InitFileReader(irrklang.IFileReader* p0, int p1);
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void* @new(uint p0);
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void delete(void* p0);
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern int _purecall();
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void FreeMemory(void* p0);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern irrklang.IRefCounted* ConstructRefCounted(irrklang.IRefCounted* p0);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void DestroyRefCounted(irrklang.IRefCounted* p0);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void DestroyFileFactory(irrklang.IFileFactory* p0);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void* DeleteFileFactory(irrklang.IFileFactory* p0, uint p1);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern irrklang.IFileFactory* InitFileFactory(irrklang.IFileFactory* p0, int p1);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern irrklang.ISoundEngine* CreateSoundEngine(int p0, int p1, sbyte* p2, sbyte* p3);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void DestroyStopEventReceiver(irrklang.ISoundStopEventReceiver* p0);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void* DeleteStopEventReceiver(irrklang.ISoundStopEventReceiver* p0, uint p1);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern irrklang.ISoundStopEventReceiver* ConstructStopEventReceiver(irrklang.ISoundStopEventReceiver* p0);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern irrklang.bn* ConstructVector(irrklang.bn* p0, float p1, float p2, float p3);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern irrklang.bn* ConstructVector(irrklang.bn* p0, irrklang.bn* p1);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern irrklang.ISoundDeviceList* CreateSoundDeviceList(int p0, sbyte* p1);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern irrklang.ISoundDeviceList* CreateRecorderDeviceList(int p0, sbyte* p1);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void Grab(irrklang.IRefCounted* p0);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    [return: MarshalAs(UnmanagedType.U1)]
+    public static extern bool Drop(irrklang.IRefCounted* p0);
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern int GetSampleSize(irrklang.SAudioStreamFormat* p0);
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool IsInDllMain()
+    {
+        // uint.MaxValue marks that no DllMain call is in progress.
+        return (__native_dllmain_reason != uint.MaxValue) ? true : false;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool IsInProcessAttach()
+    {
+        return ((uint)__native_dllmain_reason == 1) ? true : false;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool IsInProcessDetach()
+    {
+        return (__native_dllmain_reason == 0U) ? true : false;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool IsInVcclrit()
+    {
+        return (__native_vcclrit_reason != uint.MaxValue) ? true : false;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool IsSafeForManagedCode()
+    {
+        // Managed code is allowed outside DllMain, under vcclrit, or in DllMain for reasons other
+        // than process attach and detach.
+        return (!IsInDllMain() || IsInVcclrit() || (!IsInProcessAttach() && !IsInProcessDetach())) ? true : false;
+    }
+    internal static int DoNothing(void* cookie)
+    {
+        // The call gives the method a body that cannot be removed; it always returns 0.
+        GC.KeepAlive(int.MaxValue);
+        return 0;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool NeedsInitialization()
+    {
+        return ((iz() && !dd) || (ja() && !df && __native_startup_state == default(__enative_startup_state))) ? true : false;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool NeedsUninitialization()
+    {
+        return de;
+    }
+    internal static void ResetInitialized()
+    {
+        initialized = 0;
+    }
+    internal static void ResetUninitialized()
+    {
+        uninitialized = 0;
+    }
+    internal static void ResetIsDefaultDomain()
+    {
+        isDefaultDomain = false;
+    }
+    internal static void ResetPerProcessState()
+    {
+        perProcessState = default(b.Progress.State);
+    }
+    internal static void ResetNativeState()
+    {
+        nativeState = default(b.Progress.State);
+    }
+    internal static void ResetPerAppDomainState()
+    {
+        perAppDomainState = default(b.Progress.State);
+    }
+    internal static void ResetVtablesState()
+    {
+        vtablesState = default(b.Progress.State);
+    }
+    internal static unsafe void InitializeDefaultAppDomain(b.LanguageSupport* support)
+    {
+        SetMessage((g*)(support), "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        jd();
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void InitializeUninitializer(b.LanguageSupport* support)
+    {
+        SetMessage((g*)(support), "The C++ module failed to load during registration for the unload events.\n");
+        RegisterModuleUninitializer(DomainUnload);
+    }
+    internal static void UninitializeAppDomain()
+    {
+        _app_exit_callback();
+    }
+    internal static unsafe int UninitializeDefaultDomain(void* cookie)
+    {
+        // Process exit callbacks run before the startup state is reset, and _cexit runs only if
+        // the native side was started here.
+        _exit_callback();
+        dd = false;
+        if (dp)
+        {
+            _cexit();
+            __native_startup_state = default(__enative_startup_state);
+            dp = false;
+        };
+        df = false;
+        return 0;
+    }
+    [PrePrepareMethod]
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    internal static void DomainUnload(object source, EventArgs arguments)
+    {
+        // Exchange makes the unload work run at most once per domain even if the event fires
+        // twice, and only after initialization finished.
+        if ((initialized != 0) && (System.Threading.Interlocked.Exchange(ref uninitialized, 1) == 0))
+        {
+            // The process-wide domain count is decremented; only the domain that brings it to zero
+            // runs the process-wide teardown after its own exit callbacks.
+            bool lastDomain = System.Threading.Interlocked.Decrement(ref dg) == 0;
+            _app_exit_callback();
+            if (lastDomain)
+            {
+                ju();
+            };
+        };
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    internal static unsafe void Cleanup(b.LanguageSupport* support, Exception innerException)
+    {
+        try
+        {
+            // Teardown on a failed load mirrors DomainUnload: the last domain to leave also runs
+            // the process-wide cleanup.
+            if (System.Threading.Interlocked.Decrement(ref dg) == 0)
+            {
+                UninitializeAppDomain();
+                ju();
+            }
+            else
+            {
+                UninitializeAppDomain();
+            };
+        }
+        catch (Exception exception)
+        {
+            // A failure during cleanup is reported together with the original load failure so
+            // neither is lost.
+            ThrowNestedModuleLoadException(innerException, exception);
+        }
+        catch
+        {
+            ThrowNestedModuleLoadException(innerException, default(Exception));
+        };
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    internal static unsafe void Initialize(b.LanguageSupport* support)
+    {
+        bool counted = false;
+        System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
+        try
+        {
+            SetMessage((g*)(support), "The C++ module failed to load.\n");
+            System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
+            // The increment sits in a finally block of a constrained region so it cannot be
+            // interrupted by a thread abort; counted then tells the handlers whether Cleanup must
+            // undo it.
+            try
+            {
+            }
+            finally
+            {
+                System.Threading.Interlocked.Increment(ref dg);
+                counted = true;
+            };
+            jr(support);
+        }
+        catch (Exception exception)
+        {
+            if (counted)
+            {
+                Cleanup(support, exception);
+            };
+            // The message last stored by SetMessage names the stage that failed, so each init step
+            // sets its own message before running.
+            ThrowModuleLoadException(GetMessage((g*)(support)), exception);
+        }
+        catch
+        {
+            if (counted)
+            {
+                Cleanup(support, default(Exception));
+            };
+            ThrowModuleLoadException(GetMessage((g*)(support)), default(Exception));
+        };
+    }
+    internal static unsafe b.LanguageSupport* ConstructLanguageSupport(b.LanguageSupport* support)
+    {
+        ConstructMessageRoot((g*)(support));
+        return support;
+    }
+    internal static unsafe void DestroyLanguageSupport(b.LanguageSupport* support)
+    {
+        DestroyMessageRoot((g*)(support));
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe g* ConstructMessageRoot(g* root)
+    {
+        // The message root stores a GC handle, first with no target, in the first four bytes of
+        // native memory; SetMessage later swaps the target, and DestroyMessageRoot must free it
+        // exactly once.
+        System.IntPtr handle = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *((int*)(root)) = (int)handle.ToPointer();
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void DestroyMessageRoot(g* root)
+    {
+        int value = *((int*)(root));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        handle.Free();
+        *((int*)(root)) = 0;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe g* SetMessage(g* root, string t)
+    {
+        int value = *((int*)(root));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        handle.Target = t;
+        return root;
+    }
+    internal static unsafe string GetMessage(g* root)
+    {
+        int value = *((int*)(root));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        return (string)((handle.Target));
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe System.ValueType GetLockHandle()
+    {
+        if (lockHandle != null)
+        {
+            System.IntPtr pointer = (System.IntPtr)(lockHandle);
+            System.ValueType handle = (System.ValueType)(System.Runtime.InteropServices.GCHandle.FromIntPtr(pointer));
+            return handle;
+        };
+        return null;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void SetLockObject(object value)
+    {
+        lockHandle = null;
+        kh(value);
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool IsLockInitialized()
+    {
+        return (ki() != null) ? true : false;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void AddLockRef()
+    {
+        // The lock object is created on first reference and the count restarts at zero, so the
+        // first caller ends with a count of one.
+        if (!(IsLockInitialized()))
+        {
+            object o = new object();
+            lockHandle = null;
+            kh(o);
+            lockRefCount = 0;
+        }
+        lockRefCount = (lockRefCount + 1);
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static void RemoveLockRef()
+    {
+        // When the count drops to zero the lock object is released; calls must balance AddLockRef
+        // or the lock goes away while still in use.
+        lockRefCount = (lockRefCount - 1);
+        if (lockRefCount == 0)
+        {
+            kj();
+        }
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static void EnterLock()
+    {
+        System.Threading.Monitor.Enter(ki());
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static void ExitLock()
+    {
+        System.Threading.Monitor.Exit(ki());
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool TryEnterLock()
+    {
+        bool flag = false;
+        // The try forms skip locking when no lock object exists and report whether they entered or
+        // exited.
+        if (IsLockInitialized())
+        {
+            System.Threading.Monitor.Enter(ki());
+            flag = true;
+        };
+        return flag;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool TryExitLock()
+    {
+        bool flag = false;
+        if (IsLockInitialized())
+        {
+            System.Threading.Monitor.Exit(ki());
+            flag = true;
+        };
+        return flag;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool InitializeLock()
+    {
+        AddLockRef();
+        return IsLockInitialized();
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static void ReleaseLock()
+    {
+        lockRefCount = (lockRefCount - 1);
+        if (lockRefCount == 0)
+        {
+            kj();
+        }
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe int _initatexit_m()
+    {
+        bool expected = true;
+        int result = 0;
+        if (InitializeLock() == expected)
+        {
+            // 128 bytes hold 32 four-byte function pointers, which is why the list size is set to
+            // 32; the start pointer is stored encoded and must be decoded before use.
+            System.IntPtr memory = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
+            void* block = (void*)(memory.ToPointer());
+            du = (delegate*<void>*)_encode_pointer((void*)(block));
+            dv = du;
+            dt = 32;
+            result = 1;
+        }
+        return ((int)(result));
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe int _initatexit_app_domain()
+    {
+        bool expected = true;
+        int result = 0;
+        if (InitializeLock() == expected)
+        {
+            System.IntPtr memory = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
+            void* block = (void*)(memory.ToPointer());
+            __onexitbegin_app_domain = (delegate*<void>*)_encode_pointer((void*)(block));
+            __onexitend_app_domain = __onexitbegin_app_domain;
+            __exit_list_size_app_domain = 32;
+        }
+        // Unlike _initatexit_m, this returns 1 even when the lock could not be set up and no exit
+        // list was allocated.
+        result = 1;
+        return ((int)(result));
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static System.ModuleHandle GetThisModuleHandle()
+    {
+        System.Type moduleType = typeof(b.ThisModule);
+        System.Reflection.Module module = moduleType.Module;
+        return module.ModuleHandle;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe delegate*<void*> ResolveMethodPointer(delegate*<void*> methodToken)
+    {
+        System.ModuleHandle module = GetThisModuleHandle();
+        // The function pointer value is treated as a metadata token and resolved to a real entry
+        // point in this module.
+        System.RuntimeMethodHandle method = module.ResolveMethodHandle((int)(void*)methodToken);
+        System.IntPtr pointer = method.GetFunctionPointer();
+        return (delegate*<void*>)pointer.ToPointer();
+    }
+    internal static unsafe void DestroyStreamForwarder(IrrKlang.StreamForwarder* forwarder)
+    {
+        // The native object is addressed 28 bytes past the forwarder pointer it was given; this
+        // offset must match the native class layout, or the wrong object is torn down and freed.
+        IrrKlang.StreamForwarder* baseObject = (IrrKlang.StreamForwarder*)((sbyte*)(forwarder) + 28);
+        kz((IrrKlang.StreamForwarder*)(baseObject));
+        DestroyRefCounted((irrklang.IRefCounted*)(baseObject));
+    }
+    internal static unsafe irrklang.IFileReader* CreateFileReader(IrrKlang.FileFactoryForwarder* factory, sbyte* filename)
+    {
+        // Offset 8 of the factory forwarder holds a 32-bit GC handle value to the managed file
+        // factory; the cast to int assumes a 32-bit process, where a handle fits in four bytes.
+        int value = *((int*)((sbyte*)(factory) + 8));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        string name = new(filename);
+        IrrKlang.IFileFactory fileFactory = (IrrKlang.IFileFactory)((handle.Target));
+        System.IO.Stream stream = ((IrrKlang.IFileFactory)(fileFactory)).openFile(name);
+        // A null stream from openFile means the file could not be opened, and the native side
+        // receives a null reader.
+        if (stream != null)
+        {
+            // 36 bytes must match the size of the native stream forwarder; a smaller block would
+            // let the constructor write past its end.
+            IrrKlang.StreamForwarder* memory = (IrrKlang.StreamForwarder*)(@new((uint)36));
+            IrrKlang.StreamForwarder* reader = null;
+            bool constructed = false;
+            try
+            {
+                if (memory != null)
+                {
+                    reader = kv(memory, (System.IO.Stream)(stream), filename, 1);
+                }
+                constructed = true;
+            }
+            finally
+            {
+                if (!(constructed))
+                {
+                    // If the forwarder constructor throws, the raw 36-byte block from new would
+                    // leak, so it is deleted here before the exception propagates; a null block is
+                    // also marked constructed and comes back as a null reader.
+                    delete((void*)(memory));
+                }
+            };
+            return ((irrklang.IFileReader*)(reader));
+        };
+        return null;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool SeekStream(IrrKlang.StreamForwarder* forwarder, int finalPos, [MarshalAs(UnmanagedType.U1)] bool relativeMovement)
+    {
+        // Offset 8 of the stream forwarder holds the GC handle to the managed stream; size,
+        // position and seek all read it from there.
+        IrrKlang.StreamForwarder* streamRoot = (IrrKlang.StreamForwarder*)((sbyte*)(forwarder) + 8);
+        int value = *((int*)(streamRoot));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        object target = (handle.Target);
+        if (target != null)
+        {
+            int streamValue = *((int*)(streamRoot));
+            System.IntPtr streamPointer = new(streamValue);
+            System.Runtime.InteropServices.GCHandle streamHandle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)streamPointer);
+            // Streams that cannot seek report false without calling Seek, so the native engine
+            // sees a failed seek rather than an exception.
+            bool canSeek = (((System.IO.Stream)(streamHandle.Target)).CanSeek ? true : false);
+            if (canSeek)
+            {
+                try
+                {
+                    System.IO.SeekOrigin origin;
+                    // A relative move is taken from the current position, an absolute one from the
+                    // start; for example finalPos 100 with relativeMovement true moves 100 bytes
+                    // forward.
+                    if (!(relativeMovement))
+                    {
+                        origin = System.IO.SeekOrigin.Begin;
+                    }
+                    else
+                    {
+                        origin = System.IO.SeekOrigin.Current;
+                    }
+                    GetStreamTarget((al*)(streamRoot)).Seek(finalPos, (System.IO.SeekOrigin)(origin));
+                }
+                catch (Exception)
+                {
+                    // Any exception from Seek is turned into false, because a managed exception
+                    // must not cross back into the native caller.
+                    return false;
+                }
+                return true;
+            }
+        };
+        return false;
+    }
+    internal static unsafe int GetStreamSize(IrrKlang.StreamForwarder* forwarder)
+    {
+        try
+        {
+            IrrKlang.StreamForwarder* streamRoot = (IrrKlang.StreamForwarder*)((sbyte*)(forwarder) + 8);
+            System.IO.Stream stream = ((System.IO.Stream)(GetStream((al*)(streamRoot))));
+            if (stream != null)
+            {
+                // Length is truncated to 32 bits without a check, so a stream of 5,000,000,000
+                // bytes reports 705,032,704; -1 signals an exception and 0 a null stream.
+                int size = unchecked((int)(GetStreamTarget((al*)(streamRoot)).Length));
+                return size;
+            }
+        }
+        catch (Exception)
+        {
+            return -1;
+        }
+        return 0;
+    }
+    internal static unsafe int GetStreamPosition(IrrKlang.StreamForwarder* forwarder)
+    {
+        try
+        {
+            IrrKlang.StreamForwarder* streamRoot = (IrrKlang.StreamForwarder*)((sbyte*)(forwarder) + 8);
+            System.IO.Stream stream = ((System.IO.Stream)(GetStream((al*)(streamRoot))));
+            if (stream != null)
+            {
+                // Position is truncated to 32 bits like the size; -1 means the stream threw and 0
+                // means it is null.
+                int position = unchecked((int)(GetStreamTarget((al*)(streamRoot)).Position));
+                return position;
+            }
+        }
+        catch (Exception)
+        {
+            return -1;
+        }
+        return 0;
+    }
+    internal static unsafe sbyte* GetStreamFileName(IrrKlang.StreamForwarder* forwarder)
+    {
+        // Offset 12 of the stream forwarder holds a pointer to the native file name, returned as
+        // is without copying.
+        return (sbyte*)(*((int*)((sbyte*)(forwarder) + 12)));
+    }
+    internal static unsafe IrrKlang.IFileFactory GetFileFactory(ak* root)
+    {
+        int value = *((int*)(root));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        IrrKlang.IFileFactory fileFactory = (IrrKlang.IFileFactory)(handle.Target);
+        return fileFactory;
+    }
+    internal static unsafe al* ConstructStreamRoot(al* root, System.IO.Stream t)
+    {
+        // Each root stores a normal GC handle to its managed object in the first four bytes of
+        // native memory; the object stays alive until the matching Destroy frees the handle.
+        System.IntPtr handle = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc((object)t);
+        *((int*)(root)) = (int)handle.ToPointer();
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void DestroyStreamRoot(al* root)
+    {
+        int value = *((int*)(root));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        handle.Free();
+        *((int*)(root)) = 0;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe al* SetStream(al* root, System.IO.Stream t)
+    {
+        int value = *((int*)(root));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        handle.Target = t;
+        return root;
+    }
+    internal static unsafe System.IO.Stream GetStream(al* root)
+    {
+        int value = *((int*)(root));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        return (System.IO.Stream)((handle.Target));
+    }
+    internal static unsafe System.IO.Stream GetStreamTarget(al* root)
+    {
+        int value = *((int*)(root));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        return (System.IO.Stream)((handle.Target));
+    }
+    internal static unsafe sbyte* GetStringPointer(irrklang.am* text)
+    {
+        return (sbyte*)(*((int*)(text)));
+    }
+    /// <summary>
+    /// The allocator argument is ignored; memory comes from the native new and must be released
+    /// with Deallocate.
+    /// </summary>
+    internal static unsafe void* Allocate(irrklang.an* allocator, uint cnt)
+    {
+        return @new((uint)(cnt));
+    }
+    internal static unsafe void Deallocate(irrklang.an* allocator, void* ptr)
+    {
+        delete(ptr);
+    }
+    internal static unsafe ak* ConstructFileFactoryRoot(ak* root, IrrKlang.IFileFactory t)
+    {
+        System.IntPtr handle = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc((object)t);
+        *((int*)(root)) = (int)handle.ToPointer();
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void DestroyFileFactoryRoot(ak* root)
+    {
+        int value = *((int*)(root));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        handle.Free();
+        *((int*)(root)) = 0;
+    }
+    internal static unsafe void OnSoundStopped(IrrKlang.EventForwarder* forwarder, irrklang.ISound* sound, int reason, void* userData)
+    {
+        // Offsets 4, 8 and 12 of the event forwarder hold GC handles to the receiver, the managed
+        // sound and the user data; if the receiver handle is empty the event is ignored.
+        int receiverValue = *((int*)((sbyte*)(forwarder) + 4));
+        System.IntPtr receiverPointer = new(receiverValue);
+        System.Runtime.InteropServices.GCHandle receiverHandle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)receiverPointer);
+        object t = (receiverHandle.Target);
+        if (t != null)
+        {
+            int userDataValue = *((int*)((sbyte*)(forwarder) + 12));
+            System.IntPtr userDataPointer = new(userDataValue);
+            System.Runtime.InteropServices.GCHandle userDataHandle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)userDataPointer);
+            object managedUserData = (userDataHandle.Target);
+            int soundValue = *((int*)((sbyte*)(forwarder) + 8));
+            System.IntPtr soundPointer = new(soundValue);
+            System.Runtime.InteropServices.GCHandle soundHandle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)soundPointer);
+            IrrKlang.ISound managedSound = (IrrKlang.ISound)((soundHandle.Target));
+            int callValue = *((int*)((sbyte*)(forwarder) + 4));
+            System.IntPtr callPointer = new(callValue);
+            System.Runtime.InteropServices.GCHandle callHandle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)callPointer);
+            IrrKlang.ISoundStopEventReceiver receiver = (IrrKlang.ISoundStopEventReceiver)((callHandle.Target));
+            ((IrrKlang.ISoundStopEventReceiver)(receiver)).OnSoundStopped(managedSound, (IrrKlang.StopEventCause)(reason), (object)managedUserData);
+            // After the callback the three handles are emptied but not freed, so the receiver,
+            // sound and user data become collectable while the handles stay valid for the destroy
+            // methods to free.
+            int clearReceiverValue = *((int*)((sbyte*)(forwarder) + 4));
+            System.IntPtr clearReceiverPointer = new(clearReceiverValue);
+            System.Runtime.InteropServices.GCHandle clearReceiverHandle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)clearReceiverPointer);
+            clearReceiverHandle.Target = null;
+            int clearSoundValue = *((int*)((sbyte*)(forwarder) + 8));
+            System.IntPtr clearSoundPointer = new(clearSoundValue);
+            System.Runtime.InteropServices.GCHandle clearSoundHandle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)clearSoundPointer);
+            clearSoundHandle.Target = null;
+            int clearUserDataValue = *((int*)((sbyte*)(forwarder) + 12));
+            System.IntPtr clearUserDataPointer = new(clearUserDataValue);
+            System.Runtime.InteropServices.GCHandle clearUserDataHandle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)clearUserDataPointer);
+            clearUserDataHandle.Target = null;
+        };
+    }
+    internal static unsafe ah* ConstructReceiverRoot(ah* root, IrrKlang.ISoundStopEventReceiver t)
+    {
+        System.IntPtr handle = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc((object)t);
+        *((int*)(root)) = (int)handle.ToPointer();
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void DestroyReceiverRoot(ah* root)
+    {
+        int value = *((int*)(root));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        handle.Free();
+        *((int*)(root)) = 0;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe ah* SetReceiver(ah* root, IrrKlang.ISoundStopEventReceiver t)
+    {
+        int value = *((int*)(root));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        handle.Target = t;
+        return root;
+    }
+    internal static unsafe IrrKlang.ISoundStopEventReceiver GetReceiver(ah* root)
+    {
+        int value = *((int*)(root));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        IrrKlang.ISoundStopEventReceiver receiver = (IrrKlang.ISoundStopEventReceiver)((handle.Target));
+        return receiver;
+    }
+    internal static unsafe IrrKlang.ISoundStopEventReceiver GetReceiverTarget(ah* root)
+    {
+        int value = *((int*)(root));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        IrrKlang.ISoundStopEventReceiver receiver = (IrrKlang.ISoundStopEventReceiver)(handle.Target);
+        return receiver;
+    }
+    internal static unsafe ai* ConstructSoundRoot(ai* root, IrrKlang.ISound t)
+    {
+        System.IntPtr handle = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc((object)t);
+        *((int*)(root)) = (int)handle.ToPointer();
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void DestroySoundRoot(ai* root)
+    {
+        int value = *((int*)(root));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        handle.Free();
+        *((int*)(root)) = 0;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe ai* SetSound(ai* root, IrrKlang.ISound t)
+    {
+        int value = *((int*)(root));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        handle.Target = t;
+        return root;
+    }
+    internal static unsafe IrrKlang.ISound GetSound(ai* root)
+    {
+        int value = *((int*)(root));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        return (IrrKlang.ISound)((handle.Target));
+    }
+    internal static unsafe aj* ConstructObjectRoot(aj* root, object t)
+    {
+        System.IntPtr handle = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(t);
+        *((int*)(root)) = (int)handle.ToPointer();
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void DestroyObjectRoot(aj* root)
+    {
+        int value = *((int*)(root));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        handle.Free();
+        *((int*)(root)) = 0;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe aj* SetObject(aj* root, object t)
+    {
+        int value = *((int*)(root));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        handle.Target = t;
+        return root;
+    }
+    internal static unsafe object GetObject(aj* root)
+    {
+        int value = *((int*)(root));
+        System.IntPtr pointer = new(value);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
+        return (handle.Target);
+    }
+}
