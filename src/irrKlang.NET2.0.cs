@@ -5,14 +5,12 @@ using System.Runtime.InteropServices;
 using System.Security;
 internal unsafe partial class Module1
 {
-    [DllImport("MSVCR80.dll", CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-    public static extern void* _encode_pointer(void* p0);
-    [DllImport("MSVCR80.dll", CallingConvention = CallingConvention.Cdecl)]
+    public static partial void* _encode_pointer(void* p0);
     [SuppressUnmanagedCodeSecurity]
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-    public static extern void* _decode_pointer(void* p0);
+    public static partial void* _decode_pointer(void* p0);
     [DllImport("MSVCR80.dll", CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
@@ -34,16 +32,16 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void* _getFiberPtrId();
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("MSVCR80.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "_amsg_exit", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void _amsg_exit(int p0);
     [FixedAddressValueType]
     internal static uint __exit_list_size_app_domain = 0;
     [FixedAddressValueType]
-    internal static delegate*<void>* __onexitbegin_app_domain = null;
+    internal static void** __onexitbegin_app_domain = null;
     [FixedAddressValueType]
-    internal static delegate*<void>* __onexitend_app_domain = null;
+    internal static void** __onexitend_app_domain = null;
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void __security_init_cookie();
@@ -51,59 +49,58 @@ internal unsafe partial class Module1
     internal static void* lockHandle = null;
     [FixedAddressValueType]
     internal static int lockRefCount = 0;
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("KERNEL32.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "Sleep", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void Sleep(uint p0);
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "ThrowModuleLoadException", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void ThrowModuleLoadException(string p0, Exception p1);
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "ThrowModuleLoadException", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void ThrowModuleLoadException(string p0);
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "RaiseModuleFailure", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void RaiseModuleFailure();
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcm80.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "ThrowNestedModuleLoadException", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void ThrowNestedModuleLoadException(Exception p0, Exception p1);
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern void RegisterModuleUninitializer(EventHandler p0);
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    public static partial void RegisterModuleUninitializer(EventHandler p0);
+    [DllImport("MSVCR80.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "_cexit", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void _cexit();
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("MSVCR80.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "terminate", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void terminate();
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("MSVCR80.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "__FrameUnwindFilter", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("MSVCR80.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "__CxxQueryExceptionSize", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern int __CxxQueryExceptionSize();
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("MSVCR80.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "__CxxDetectRethrow", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern int __CxxDetectRethrow(void* p0);
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("MSVCR80.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "__CxxUnregisterExceptionObject", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void __CxxUnregisterExceptionObject(void* p0, int p1);
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("MSVCR80.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "__CxxExceptionFilter", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern int __CxxExceptionFilter(void* p0, void* p1, int p2, void* p3);
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("MSVCR80.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "__CxxRegisterExceptionObject", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern int __CxxRegisterExceptionObject(void* p0, void* p1);
@@ -113,68 +110,68 @@ internal unsafe partial class Module1
     public static extern bool ConvertWideString(char* p0, sbyte* p1, int p2);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern irrklang.IAudioRecorder* CreateAudioRecorder(irrklang.ISoundEngine* p0, int p1, sbyte* p2, sbyte* p3);
+    public static partial irrklang.IAudioRecorder* CreateAudioRecorder(irrklang.ISoundEngine* p0, int p1, sbyte* p2, sbyte* p3);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void* DeleteRefCounted(irrklang.IRefCounted* p0, uint p1);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern void DestroyFileReader(irrklang.IFileReader* p0);
+    public static partial void DestroyFileReader(irrklang.IFileReader* p0);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void* DeleteFileReader(irrklang.IFileReader* p0, uint p1);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern irrklang.IFileReader* InitFileReader(irrklang.IFileReader* p0, int p1);
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    public static partial irrklang.IFileReader* InitFileReader(irrklang.IFileReader* p0, int p1);
+    [DllImport("libc", CallingConvention = CallingConvention.Cdecl, EntryPoint = "malloc", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void* @new(uint p0);
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("libc", CallingConvention = CallingConvention.Cdecl, EntryPoint = "free", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void delete(void* p0);
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("MSVCR80.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "_purecall", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern int _purecall();
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("libc", CallingConvention = CallingConvention.Cdecl, EntryPoint = "free", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void FreeMemory(void* p0);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern irrklang.IRefCounted* ConstructRefCounted(irrklang.IRefCounted* p0);
+    public static partial irrklang.IRefCounted* ConstructRefCounted(irrklang.IRefCounted* p0);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern void DestroyRefCounted(irrklang.IRefCounted* p0);
+    public static partial void DestroyRefCounted(irrklang.IRefCounted* p0);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern void DestroyFileFactory(irrklang.IFileFactory* p0);
+    public static partial void DestroyFileFactory(irrklang.IFileFactory* p0);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void* DeleteFileFactory(irrklang.IFileFactory* p0, uint p1);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern irrklang.IFileFactory* InitFileFactory(irrklang.IFileFactory* p0, int p1);
+    public static partial irrklang.IFileFactory* InitFileFactory(irrklang.IFileFactory* p0, int p1);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern irrklang.ISoundEngine* CreateSoundEngine(int p0, int p1, sbyte* p2, sbyte* p3);
+    public static partial irrklang.ISoundEngine* CreateSoundEngine(int p0, int p1, sbyte* p2, sbyte* p3);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern void DestroyStopEventReceiver(irrklang.ISoundStopEventReceiver* p0);
+    public static partial void DestroyStopEventReceiver(irrklang.ISoundStopEventReceiver* p0);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void* DeleteStopEventReceiver(irrklang.ISoundStopEventReceiver* p0, uint p1);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern irrklang.ISoundStopEventReceiver* ConstructStopEventReceiver(irrklang.ISoundStopEventReceiver* p0);
+    public static partial irrklang.ISoundStopEventReceiver* ConstructStopEventReceiver(irrklang.ISoundStopEventReceiver* p0);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern irrklang.bn* ConstructVector(irrklang.bn* p0, float p1, float p2, float p3);
+    public static partial irrklang.bn* ConstructVector(irrklang.bn* p0, float p1, float p2, float p3);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern irrklang.bn* ConstructVector(irrklang.bn* p0, irrklang.bn* p1);
+    public static partial irrklang.bn* ConstructVector(irrklang.bn* p0, irrklang.bn* p1);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     public static extern irrklang.ISoundDeviceList* CreateSoundDeviceList(int p0, sbyte* p1);
@@ -183,11 +180,11 @@ internal unsafe partial class Module1
     public static extern irrklang.ISoundDeviceList* CreateRecorderDeviceList(int p0, sbyte* p1);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern void Grab(irrklang.IRefCounted* p0);
+    public static partial void Grab(irrklang.IRefCounted* p0);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     [return: MarshalAs(UnmanagedType.U1)]
-    public static extern bool Drop(irrklang.IRefCounted* p0);
+    public static partial bool Drop(irrklang.IRefCounted* p0);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     public static extern int GetSampleSize(irrklang.SAudioStreamFormat* p0);
@@ -537,7 +534,7 @@ internal unsafe partial class Module1
             // 32; the start pointer is stored encoded and must be decoded before use.
             System.IntPtr memory = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
             void* block = (void*)(memory.ToPointer());
-            du = (delegate*<void>*)_encode_pointer((void*)(block));
+            du = (void**)_encode_pointer((void*)(block));
             dv = du;
             dt = 32;
             result = 1;
@@ -553,7 +550,7 @@ internal unsafe partial class Module1
         {
             System.IntPtr memory = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
             void* block = (void*)(memory.ToPointer());
-            __onexitbegin_app_domain = (delegate*<void>*)_encode_pointer((void*)(block));
+            __onexitbegin_app_domain = (void**)_encode_pointer((void*)(block));
             __onexitend_app_domain = __onexitbegin_app_domain;
             __exit_list_size_app_domain = 32;
         }
@@ -674,6 +671,28 @@ internal unsafe partial class Module1
             }
         };
         return false;
+    }
+    internal static unsafe int ReadStream(IrrKlang.StreamForwarder* forwarder, void* buffer, int sizeToRead)
+    {
+        // Reads up to sizeToRead bytes of the stream at offset 8 into the native buffer and gives
+        // the count read; -1 means the stream threw and 0 that it is null or at its end.
+        IrrKlang.StreamForwarder* streamRoot = (IrrKlang.StreamForwarder*)((sbyte*)(forwarder) + 8);
+        System.IO.Stream stream = GetStream((al*)(streamRoot));
+        if (stream != null)
+        {
+            try
+            {
+                byte[] data = new byte[sizeToRead];
+                int read = stream.Read(data, 0, sizeToRead);
+                System.Runtime.InteropServices.Marshal.Copy(data, 0, (System.IntPtr)(buffer), read);
+                return read;
+            }
+            catch (Exception)
+            {
+                return -1;
+            }
+        };
+        return 0;
     }
     internal static unsafe int GetStreamSize(IrrKlang.StreamForwarder* forwarder)
     {
@@ -941,5 +960,286 @@ internal unsafe partial class Module1
         System.IntPtr pointer = new(value);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
         return (handle.Target);
+    }
+    [FixedAddressValueType]
+    internal static bool dd = false;
+    [FixedAddressValueType]
+    internal static bool de = false;
+    [FixedAddressValueType]
+    internal static bool df = false;
+    [FixedAddressValueType]
+    internal static bool dp = false;
+    [FixedAddressValueType]
+    internal static int dg = 0;
+    [FixedAddressValueType]
+    internal static uint dt = 0;
+    [FixedAddressValueType]
+    internal static void** du = null;
+    [FixedAddressValueType]
+    internal static void** dv = null;
+    [FixedAddressValueType]
+    internal static __enative_startup_state __native_startup_state = default(__enative_startup_state);
+    [FixedAddressValueType]
+    internal static uint __native_dllmain_reason = uint.MaxValue;
+    [FixedAddressValueType]
+    internal static uint __native_vcclrit_reason = uint.MaxValue;
+    /// <summary>
+    /// The assembly's start: runs once when it loads, with a language support whose message root
+    /// names the stage that fails.
+    /// </summary>
+    [ModuleInitializer]
+    internal static unsafe void InitializeModule()
+    {
+        b.LanguageSupport support;
+        ConstructLanguageSupport(&support);
+        try
+        {
+            Initialize(&support);
+        }
+        finally
+        {
+            DestroyLanguageSupport(&support);
+        };
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void jr(b.LanguageSupport* support)
+    {
+        // The stages run in order: the default domain's process-wide start, this domain's exit
+        // list, then the registration for the unload events.
+        isDefaultDomain = System.AppDomain.CurrentDomain.IsDefaultAppDomain();
+        if (NeedsInitialization())
+        {
+            InitializeDefaultAppDomain(support);
+        };
+        SetMessage((g*)(support), "The C++ module failed to load during appdomain initialization.\n");
+        perAppDomainState = b.Progress.State.Started;
+        _initatexit_app_domain();
+        perAppDomainState = b.Progress.State.Finished;
+        InitializeUninitializer(support);
+        initialized = 1;
+    }
+    internal static void jd()
+    {
+        // Entering marks the process-wide part for teardown at the last unload; its exit list is
+        // set up once.
+        de = true;
+        if (iz() && !dd)
+        {
+            perProcessState = b.Progress.State.Started;
+            _initatexit_m();
+            perProcessState = b.Progress.State.Finished;
+            dd = true;
+        };
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool iz()
+    {
+        // The module has process-wide work: the exit list that _initatexit_m sets up.
+        return true;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool ja()
+    {
+        // The native runtime the module was linked with is not started from managed code here.
+        return false;
+    }
+    internal static unsafe void ju()
+    {
+        if (NeedsUninitialization())
+        {
+            UninitializeDefaultDomain(null);
+        };
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void kh(object value)
+    {
+        System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.Alloc(value);
+        lockHandle = System.Runtime.InteropServices.GCHandle.ToIntPtr(handle).ToPointer();
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static object ki()
+    {
+        System.ValueType handle = GetLockHandle();
+        return (handle != null) ? ((System.Runtime.InteropServices.GCHandle)(handle)).Target : null;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void kj()
+    {
+        System.ValueType handle = GetLockHandle();
+        if (handle != null)
+        {
+            ((System.Runtime.InteropServices.GCHandle)(handle)).Free();
+            lockHandle = null;
+        };
+    }
+    internal static unsafe void _exit_callback()
+    {
+        if (dt != 0)
+        {
+            RunExitList(du, dv);
+            du = null;
+            dv = null;
+            dt = 0;
+            ReleaseLock();
+        };
+    }
+    internal static unsafe void _app_exit_callback()
+    {
+        if (__exit_list_size_app_domain != 0)
+        {
+            RunExitList(__onexitbegin_app_domain, __onexitend_app_domain);
+            __onexitbegin_app_domain = null;
+            __onexitend_app_domain = null;
+            __exit_list_size_app_domain = 0;
+            ReleaseLock();
+        };
+    }
+    internal static unsafe void RunExitList(void** encodedBegin, void** encodedEnd)
+    {
+        // The list and its entries are stored encoded; the newest entry runs first, and the block
+        // from _initatexit_m or _initatexit_app_domain is freed after the last. The lists are
+        // typed void** as Mono cannot load a pointer to a function pointer type.
+        void** begin = (void**)_decode_pointer((void*)(encodedBegin));
+        void** end = (void**)_decode_pointer((void*)(encodedEnd));
+        if (begin != null)
+        {
+            while (--end >= begin)
+            {
+                delegate*<void> function = (delegate*<void>)_decode_pointer(*end);
+                if (function != null)
+                {
+                    function();
+                }
+            }
+            System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr)(begin));
+        };
+    }
+    internal static unsafe IrrKlang.StreamForwarder* kv(IrrKlang.StreamForwarder* forwarder, System.IO.Stream stream, sbyte* filename, int mostDerived)
+    {
+        // Only the most derived constructor makes the shared refcounted part at +28; the reader
+        // part, the stream root at +8 and a copy of the file name in the string at +12 follow.
+        if (mostDerived != 0)
+        {
+            ConstructRefCounted((irrklang.IRefCounted*)((sbyte*)(forwarder) + 28));
+        }
+        InitFileReader((irrklang.IFileReader*)(forwarder), 0);
+        ConstructStreamRoot((al*)((sbyte*)(forwarder) + 8), stream);
+        irrklang.am* name = (irrklang.am*)((sbyte*)(forwarder) + 12);
+        int length = 0;
+        while (filename[length] != 0)
+        {
+            length++;
+        }
+        name->Text = (sbyte*)(Allocate(null, (uint)(length + 1)));
+        System.Buffer.MemoryCopy(filename, name->Text, length + 1, length + 1);
+        name->Length = length;
+        return forwarder;
+    }
+    internal static unsafe void kz(IrrKlang.StreamForwarder* refCounted)
+    {
+        // Called, as DestroyStreamForwarder does, with the refcounted part at +28; the forwarder
+        // that kv filled starts 28 bytes before it.
+        IrrKlang.StreamForwarder* forwarder = (IrrKlang.StreamForwarder*)((sbyte*)(refCounted) - 28);
+        irrklang.am* name = (irrklang.am*)((sbyte*)(forwarder) + 12);
+        Deallocate(null, name->Text);
+        name->Text = null;
+        DestroyStreamRoot((al*)((sbyte*)(forwarder) + 8));
+        DestroyFileReader((irrklang.IFileReader*)(forwarder));
+    }
+}
+namespace b
+{
+    internal class Progress
+    {
+        internal enum State
+        {
+            NotStarted = 0,
+            Started = 1,
+            Finished = 2
+        }
+    }
+    /// <summary>
+    /// Holds the message root (g) in its first four bytes.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Size = 4)]
+    internal struct LanguageSupport
+    {
+    }
+    internal class ThisModule
+    {
+    }
+}
+// One-slot roots: four bytes of native memory holding a GC handle to one managed object (g the
+// start-up message, ah a receiver, ai a sound, aj user data, ak a file factory, al a stream).
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct g
+{
+}
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct ah
+{
+}
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct ai
+{
+}
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct aj
+{
+}
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct ak
+{
+}
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct al
+{
+}
+[StructLayout(LayoutKind.Sequential, Size = 16)]
+internal struct _EXCEPTION_POINTERS
+{
+}
+internal enum __enative_startup_state : int
+{
+    __uninitialized = 0,
+    __initializing = 1,
+    __initialized = 2
+}
+namespace IrrKlang
+{
+    /// <summary>
+    /// The native stop event receiver that carries the event to a managed receiver: the receiver
+    /// part at +0, then the receiver root at +4, the sound root at +8 and the user-data root at
+    /// +12.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Size = 16)]
+    internal struct EventForwarder
+    {
+    }
+    /// <summary>
+    /// The native file reader over a managed stream: the reader part at +0, the stream root at +8,
+    /// the file name (irrklang.am) at +12 and the refcounted part at +28.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Size = 36)]
+    internal struct StreamForwarder
+    {
+    }
+    /// <summary>
+    /// The native file factory over a managed IFileFactory: the factory part at +0 and the
+    /// factory root at +8.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Size = 12)]
+    internal struct FileFactoryForwarder
+    {
+    }
+}
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>
+    /// Marks the method that runs when the module loads; net48 does not declare it.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
     }
 }

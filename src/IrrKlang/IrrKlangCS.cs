@@ -14,6 +14,18 @@ namespace IrrKlang
 			GC.SuppressFinalize(this);
 			this.ReleaseNative();
 		}
+		~ISoundEffectControl()
+		{
+			this.ReleaseNative();
+		}
+		private unsafe void ReleaseNative()
+		{
+			if (this.NativeSound != null)
+			{
+				Module1.Drop((irrklang.IRefCounted*)this.NativeSound);
+				this.NativeSound = null;
+			}
+		}
 	}
 	public partial class ISound : IDisposable
 	{
@@ -21,19 +33,86 @@ namespace IrrKlang
 		private unsafe irrklang.ISound* NativeSound;
 		private unsafe irrklang.ISoundEngine* NativeEngine;
 		private ISoundEffectControl Control;
+		internal unsafe ISound(irrklang.ISound* nativeSound, irrklang.ISoundEngine* nativeEngine)
+		{
+			this.NativeSound = nativeSound;
+			this.NativeEngine = nativeEngine;
+			Module1.Grab((irrklang.IRefCounted*)nativeSound);
+		}
+		~ISound()
+		{
+			this.ReleaseNative();
+		}
 		public virtual void Dispose()
 		{
 			this.Dispose(true);
 		}
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		{
+			if (disposing)
+			{
+				this.Destroy();
+			}
+			else
+			{
+				this.ReleaseNative();
+			}
+		}
 		public void setSoundStopEventReceiver(ISoundStopEventReceiver reciever)
 		{
 			this.setSoundStopEventReceiver(reciever, null);
+		}
+		/// <summary>
+		/// The receiver hears this ISound and userData when the sound stops. A new receiver
+		/// replaces the one set before, and null removes it.
+		/// </summary>
+		public unsafe void setSoundStopEventReceiver(ISoundStopEventReceiver reciever, object userData)
+		{
+			if (this.NativeSound == null)
+			{
+				return;
+			}
+			EventForwarder* previous = this.Forwarder;
+			this.Forwarder = null;
+			if (reciever != null)
+			{
+				EventForwarder* forwarder = (EventForwarder*)Module1.@new((uint)sizeof(EventForwarder));
+				Module1.ConstructStopEventReceiver((irrklang.ISoundStopEventReceiver*)forwarder);
+				Module1.ConstructReceiverRoot((ah*)((sbyte*)forwarder + 4), reciever);
+				Module1.ConstructSoundRoot((ai*)((sbyte*)forwarder + 8), this);
+				Module1.ConstructObjectRoot((aj*)((sbyte*)forwarder + 12), userData);
+				this.Forwarder = forwarder;
+			}
+			this.NativeSound->setSoundStopEventReceiver((irrklang.ISoundStopEventReceiver*)this.Forwarder, null);
+			if (previous != null)
+			{
+				Module1.DestroyReceiverRoot((ah*)((sbyte*)previous + 4));
+				Module1.DestroySoundRoot((ai*)((sbyte*)previous + 8));
+				Module1.DestroyObjectRoot((aj*)((sbyte*)previous + 12));
+				Module1.DestroyStopEventReceiver((irrklang.ISoundStopEventReceiver*)previous);
+				Module1.delete(previous);
+			}
 		}
 		public void Destroy()
 		{
 			GC.SuppressFinalize(this);
 			this.ReleaseNative();
 		}
+		private unsafe void ReleaseNative()
+		{
+			if (this.NativeSound != null)
+			{
+				this.setSoundStopEventReceiver(null, null);
+				Module1.Drop((irrklang.IRefCounted*)this.NativeSound);
+				this.NativeSound = null;
+			}
+		}
+	}
+	public struct Vector3D
+	{
+		public float X;
+		public float Y;
+		public float Z;
 	}
 	public struct AudioFormat
 	{
@@ -118,9 +197,30 @@ namespace IrrKlang
 	{
 		private unsafe irrklang.ISoundSource* NativeSoundSource;
 		private unsafe irrklang.ISoundEngine* NativeEngine;
+		internal unsafe ISoundSource(irrklang.ISoundSource* nativeSoundSource, irrklang.ISoundEngine* nativeEngine)
+		{
+			this.NativeSoundSource = nativeSoundSource;
+			this.NativeEngine = nativeEngine;
+			Module1.Grab((irrklang.IRefCounted*)nativeSoundSource);
+		}
+		~ISoundSource()
+		{
+			this.ReleaseNative();
+		}
 		public virtual void Dispose()
 		{
 			this.Dispose(true);
+		}
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		{
+			if (disposing)
+			{
+				this.Destroy();
+			}
+			else
+			{
+				this.ReleaseNative();
+			}
 		}
 		public unsafe irrklang.ISoundSource* getNativeSoundSource()
 		{
@@ -131,6 +231,14 @@ namespace IrrKlang
 			GC.SuppressFinalize(this);
 			this.ReleaseNative();
 		}
+		private unsafe void ReleaseNative()
+		{
+			if (this.NativeSoundSource != null)
+			{
+				Module1.Drop((irrklang.IRefCounted*)this.NativeSoundSource);
+				this.NativeSoundSource = null;
+			}
+		}
 	}
 	public partial class ISoundEngine
 	{
@@ -138,6 +246,30 @@ namespace IrrKlang
 		public ISoundEngine(SoundOutputDriver driver, SoundEngineOptionFlag options, string deviceID)
 		{
 			this.createSoundEngine(driver, options, deviceID);
+		}
+		~ISoundEngine()
+		{
+			this.ReleaseNative();
+		}
+		/// <summary>
+		/// deviceID may be null; a driver or device the native side refuses throws.
+		/// </summary>
+		private unsafe void createSoundEngine(SoundOutputDriver driver, SoundEngineOptionFlag options, string deviceID)
+		{
+			IntPtr device = Marshal.StringToHGlobalAnsi(deviceID);
+			this.NativeEngine = Module1.CreateSoundEngine((int)driver, (int)options, (sbyte*)device, null);
+			Marshal.FreeHGlobal(device);
+			if (this.NativeEngine == null)
+			{
+				throw new Exception("Could not create the sound engine with driver " + driver + ".");
+			}
+		}
+		public unsafe ISound Play2D(string soundFilename, [MarshalAs(UnmanagedType.U1)] bool playLooped, [MarshalAs(UnmanagedType.U1)] bool startPaused, StreamMode streamMode, [MarshalAs(UnmanagedType.U1)] bool enableSoundEffects)
+		{
+			IntPtr name = Marshal.StringToHGlobalAnsi(soundFilename);
+			irrklang.ISound* sound = this.NativeEngine->play2D((sbyte*)name, playLooped, startPaused, (int)streamMode, enableSoundEffects);
+			Marshal.FreeHGlobal(name);
+			return (sound != null) ? new ISound(sound, this.NativeEngine) : null;
 		}
 		/// <summary>
 		/// Each shorter overload fills the missing arguments with no looping, not paused,
@@ -175,6 +307,15 @@ namespace IrrKlang
 		{
 			return this.Play3D(soundFilename, posX, posY, posZ, playLooped, startPaused, streamMode, false);
 		}
+		public unsafe ISound Play3D(string soundFilename, float posX, float posY, float posZ, [MarshalAs(UnmanagedType.U1)] bool playLooped, [MarshalAs(UnmanagedType.U1)] bool startPaused, StreamMode streamMode, [MarshalAs(UnmanagedType.U1)] bool enableSoundEffects)
+		{
+			irrklang.bn position;
+			Module1.ConstructVector(&position, posX, posY, posZ);
+			IntPtr name = Marshal.StringToHGlobalAnsi(soundFilename);
+			irrklang.ISound* sound = this.NativeEngine->play3D((sbyte*)name, position, playLooped, startPaused, (int)streamMode, enableSoundEffects);
+			Marshal.FreeHGlobal(name);
+			return (sound != null) ? new ISound(sound, this.NativeEngine) : null;
+		}
 		/// <summary>
 		/// Sound effects can only be turned on through this overload or the full float overload;
 		/// the others always pass false.
@@ -186,6 +327,18 @@ namespace IrrKlang
 		public ISound Play3D(string soundFilename, Vector3D position, [MarshalAs(UnmanagedType.U1)] bool playLooped, [MarshalAs(UnmanagedType.U1)] bool startPaused, StreamMode streamMode)
 		{
 			return this.Play3D(soundFilename, position.X, position.Y, position.Z, playLooped, startPaused, streamMode, false);
+		}
+		public unsafe void SetListenerPosition(float posX, float posY, float posZ, float lookDirX, float lookDirY, float lookDirZ, float velPerSecX, float velPerSecY, float velPerSecZ, float upVectorX, float upVectorY, float upVectorZ)
+		{
+			irrklang.bn pos;
+			irrklang.bn lookdir;
+			irrklang.bn velPerSecond;
+			irrklang.bn upVector;
+			Module1.ConstructVector(&pos, posX, posY, posZ);
+			Module1.ConstructVector(&lookdir, lookDirX, lookDirY, lookDirZ);
+			Module1.ConstructVector(&velPerSecond, velPerSecX, velPerSecY, velPerSecZ);
+			Module1.ConstructVector(&upVector, upVectorX, upVectorY, upVectorZ);
+			this.NativeEngine->setListenerPosition(pos, lookdir, velPerSecond, upVector);
 		}
 		public void SetListenerPosition(float posX, float posY, float posZ, float lookDirX, float lookDirY, float lookDirZ)
 		{
@@ -199,6 +352,30 @@ namespace IrrKlang
 		public void SetListenerPosition(Vector3D pos, Vector3D lookdir, Vector3D velPerSecond, Vector3D upVector)
 		{
 			this.SetListenerPosition(pos.X, pos.Y, pos.Z, lookdir.X, lookdir.Y, lookdir.Z, velPerSecond.X, velPerSecond.Y, velPerSecond.Z, upVector.X, upVector.Y, upVector.Z);
+		}
+		/// <summary>
+		/// Gives null when the file can't be loaded or a source of that name was added before.
+		/// </summary>
+		public unsafe ISoundSource AddSoundSourceFromFile(string soundName, StreamMode streamMode, [MarshalAs(UnmanagedType.U1)] bool preload)
+		{
+			IntPtr name = Marshal.StringToHGlobalAnsi(soundName);
+			irrklang.ISoundSource* source = this.NativeEngine->addSoundSourceFromFile((sbyte*)name, (int)streamMode, preload);
+			Marshal.FreeHGlobal(name);
+			return (source != null) ? new ISoundSource(source, this.NativeEngine) : null;
+		}
+		/// <summary>
+		/// The bytes are copied; a source of that name added before gives null.
+		/// </summary>
+		public unsafe ISoundSource AddSoundSourceFromMemory(byte[] soundData, string soundName)
+		{
+			IntPtr name = Marshal.StringToHGlobalAnsi(soundName);
+			irrklang.ISoundSource* source;
+			fixed (byte* data = soundData)
+			{
+				source = this.NativeEngine->addSoundSourceFromMemory(data, soundData.Length, (sbyte*)name, true);
+			}
+			Marshal.FreeHGlobal(name);
+			return (source != null) ? new ISoundSource(source, this.NativeEngine) : null;
 		}
 		public ISoundSource AddSoundSourceFromFile(string soundName)
 		{
@@ -243,6 +420,25 @@ namespace IrrKlang
 		{
 			return this.GetSoundSource(soundName, true);
 		}
+		public unsafe ISoundSource GetSoundSource(string soundName, [MarshalAs(UnmanagedType.U1)] bool addIfNotFound)
+		{
+			IntPtr name = Marshal.StringToHGlobalAnsi(soundName);
+			irrklang.ISoundSource* source = this.NativeEngine->getSoundSource((sbyte*)name, addIfNotFound);
+			Marshal.FreeHGlobal(name);
+			return (source != null) ? new ISoundSource(source, this.NativeEngine) : null;
+		}
+		/// <summary>
+		/// The engine then opens sound files through fileFactory first, newest factory first; a
+		/// null stream from openFile falls back to the file system. The engine keeps the factory
+		/// until it is released.
+		/// </summary>
+		public unsafe void AddFileFactory(IFileFactory fileFactory)
+		{
+			FileFactoryForwarder* forwarder = (FileFactoryForwarder*)Module1.@new((uint)sizeof(FileFactoryForwarder));
+			Module1.InitFileFactory((irrklang.IFileFactory*)forwarder, 1);
+			Module1.ConstructFileFactoryRoot((ak*)((sbyte*)forwarder + 8), fileFactory);
+			this.NativeEngine->addFileFactory((irrklang.IFileFactory*)forwarder);
+		}
 		public unsafe irrklang.ISoundEngine* internalGetNativeEngine()
 		{
 			return this.NativeEngine;
@@ -254,6 +450,14 @@ namespace IrrKlang
 		{
 			GC.SuppressFinalize(this);
 			this.ReleaseNative();
+		}
+		private unsafe void ReleaseNative()
+		{
+			if (this.NativeEngine != null)
+			{
+				Module1.Drop((irrklang.IRefCounted*)this.NativeEngine);
+				this.NativeEngine = null;
+			}
 		}
 	}
 	public partial class IAudioRecorder
@@ -276,10 +480,33 @@ namespace IrrKlang
 		{
 			this.createAudioRecorder(engine, SoundOutputDriver.AutoDetect, null);
 		}
+		~IAudioRecorder()
+		{
+			this.ReleaseNative();
+		}
+		private unsafe void createAudioRecorder(ISoundEngine engine, SoundOutputDriver driver, string deviceID)
+		{
+			this.NativeEngine = engine.internalGetNativeEngine();
+			IntPtr device = Marshal.StringToHGlobalAnsi(deviceID);
+			this.NativeRecorder = Module1.CreateAudioRecorder(this.NativeEngine, (int)driver, (sbyte*)device, null);
+			Marshal.FreeHGlobal(device);
+			if (this.NativeRecorder == null)
+			{
+				throw new Exception("Could not create the audio recorder with driver " + driver + ".");
+			}
+		}
 		public void Destroy()
 		{
 			GC.SuppressFinalize(this);
 			this.ReleaseNative();
+		}
+		private unsafe void ReleaseNative()
+		{
+			if (this.NativeRecorder != null)
+			{
+				Module1.Drop((irrklang.IRefCounted*)this.NativeRecorder);
+				this.NativeRecorder = null;
+			}
 		}
 	}
 }
@@ -288,10 +515,22 @@ namespace IrrKlang
 	public partial class ISoundDeviceList
 	{
 		private unsafe irrklang.ISoundDeviceList* NativeList;
+		~ISoundDeviceList()
+		{
+			this.ReleaseNative();
+		}
 		public void Destroy()
 		{
 			GC.SuppressFinalize(this);
 			this.ReleaseNative();
+		}
+		private unsafe void ReleaseNative()
+		{
+			if (this.NativeList != null)
+			{
+				Module1.Drop((irrklang.IRefCounted*)this.NativeList);
+				this.NativeList = null;
+			}
 		}
 	}
 	public interface IFileFactory
