@@ -184,13 +184,14 @@ namespace irrklang
         }
         internal ISoundSource* addSoundSourceFromFile(sbyte* fileName, int streamMode, bool preload)
         {
-            this.Print("addSoundSourceFromFile(\"{0}\", stream mode {1}, preload {2})", new string(fileName), streamMode, preload);
-            return this.State.Sources.ContainsKey(new string(fileName)) ? null : this.load(fileName, streamMode);
+            string name = new string(fileName);
+            this.Print("addSoundSourceFromFile(\"{0}\", stream mode {1}, preload {2})", name, streamMode, preload);
+            return this.State.Sources.ContainsKey(name) ? null : this.load(fileName, streamMode);
         }
         internal ISoundSource* addSoundSourceFromMemory(void* memory, int sizeInBytes, sbyte* soundName, bool copyMemory)
         {
-            this.Print("addSoundSourceFromMemory({0} bytes, \"{1}\", copy {2})", sizeInBytes, new string(soundName), copyMemory);
             string name = new string(soundName);
+            this.Print("addSoundSourceFromMemory({0} bytes, \"{1}\", copy {2})", sizeInBytes, name, copyMemory);
             return this.State.Sources.ContainsKey(name) ? null : this.addSource(name, (byte*)(memory), sizeInBytes, 0);
         }
         internal ISoundSource* getSoundSource(sbyte* soundName, bool addIfNotFound)
