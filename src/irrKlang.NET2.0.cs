@@ -225,12 +225,12 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool NeedsInitialization()
     {
-        return ((iz() && !dd) || (ja() && !df && __native_startup_state == default(__enative_startup_state))) ? true : false;
+        return ((HasPerProcessWork() && !initializedPerProcess) || (StartsNativeRuntime() && !initializedNativeFromCctor && __native_startup_state == default(__enative_startup_state))) ? true : false;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool NeedsUninitialization()
     {
-        return de;
+        return enteredDefaultDomain;
     }
     internal static void ResetInitialized()
     {
@@ -263,7 +263,7 @@ internal unsafe partial class Module1
     internal static unsafe void InitializeDefaultAppDomain(b.LanguageSupport* support)
     {
         SetMessage((g*)(support), "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        jd();
+        EnterDefaultDomain();
     }
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void InitializeUninitializer(b.LanguageSupport* support)
@@ -280,14 +280,14 @@ internal unsafe partial class Module1
         // Process exit callbacks run before the startup state is reset, and _cexit runs only if
         // the native side was started here.
         _exit_callback();
-        dd = false;
-        if (dp)
+        initializedPerProcess = false;
+        if (initializedNative)
         {
             _cexit();
             __native_startup_state = default(__enative_startup_state);
-            dp = false;
+            initializedNative = false;
         };
-        df = false;
+        initializedNativeFromCctor = false;
         return 0;
     }
     [PrePrepareMethod]
@@ -300,11 +300,11 @@ internal unsafe partial class Module1
         {
             // The process-wide domain count is decremented; only the domain that brings it to zero
             // runs the process-wide teardown after its own exit callbacks.
-            bool lastDomain = System.Threading.Interlocked.Decrement(ref dg) == 0;
+            bool lastDomain = System.Threading.Interlocked.Decrement(ref domainCount) == 0;
             _app_exit_callback();
             if (lastDomain)
             {
-                ju();
+                LeaveDefaultDomain();
             };
         };
     }
@@ -316,10 +316,10 @@ internal unsafe partial class Module1
         {
             // Teardown on a failed load mirrors DomainUnload: the last domain to leave also runs
             // the process-wide cleanup.
-            if (System.Threading.Interlocked.Decrement(ref dg) == 0)
+            if (System.Threading.Interlocked.Decrement(ref domainCount) == 0)
             {
                 UninitializeAppDomain();
-                ju();
+                LeaveDefaultDomain();
             }
             else
             {
@@ -355,10 +355,10 @@ internal unsafe partial class Module1
             }
             finally
             {
-                System.Threading.Interlocked.Increment(ref dg);
+                System.Threading.Interlocked.Increment(ref domainCount);
                 counted = true;
             };
-            jr(support);
+            InitializeStages(support);
         }
         catch (Exception exception)
         {
@@ -438,13 +438,13 @@ internal unsafe partial class Module1
     internal static unsafe void SetLockObject(object value)
     {
         lockHandle = null;
-        kh(value);
+        SetLockHandle(value);
     }
     [System.Diagnostics.DebuggerStepThrough]
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsLockInitialized()
     {
-        return (ki() != null) ? true : false;
+        return (GetLockObject() != null) ? true : false;
     }
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void AddLockRef()
@@ -455,7 +455,7 @@ internal unsafe partial class Module1
         {
             object o = new object();
             lockHandle = null;
-            kh(o);
+            SetLockHandle(o);
             lockRefCount = 0;
         }
         lockRefCount = (lockRefCount + 1);
@@ -468,18 +468,18 @@ internal unsafe partial class Module1
         lockRefCount = (lockRefCount - 1);
         if (lockRefCount == 0)
         {
-            kj();
+            FreeLockHandle();
         }
     }
     [System.Diagnostics.DebuggerStepThrough]
     internal static void EnterLock()
     {
-        System.Threading.Monitor.Enter(ki());
+        System.Threading.Monitor.Enter(GetLockObject());
     }
     [System.Diagnostics.DebuggerStepThrough]
     internal static void ExitLock()
     {
-        System.Threading.Monitor.Exit(ki());
+        System.Threading.Monitor.Exit(GetLockObject());
     }
     [System.Diagnostics.DebuggerStepThrough]
     [return: MarshalAs(UnmanagedType.U1)]
@@ -490,7 +490,7 @@ internal unsafe partial class Module1
         // exited.
         if (IsLockInitialized())
         {
-            System.Threading.Monitor.Enter(ki());
+            System.Threading.Monitor.Enter(GetLockObject());
             flag = true;
         };
         return flag;
@@ -502,7 +502,7 @@ internal unsafe partial class Module1
         bool flag = false;
         if (IsLockInitialized())
         {
-            System.Threading.Monitor.Exit(ki());
+            System.Threading.Monitor.Exit(GetLockObject());
             flag = true;
         };
         return flag;
@@ -520,7 +520,7 @@ internal unsafe partial class Module1
         lockRefCount = (lockRefCount - 1);
         if (lockRefCount == 0)
         {
-            kj();
+            FreeLockHandle();
         }
     }
     [System.Diagnostics.DebuggerStepThrough]
@@ -534,9 +534,9 @@ internal unsafe partial class Module1
             // 32; the start pointer is stored encoded and must be decoded before use.
             System.IntPtr memory = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
             void* block = (void*)(memory.ToPointer());
-            du = (void**)_encode_pointer((void*)(block));
-            dv = du;
-            dt = 32;
+            __onexitbegin_m = (void**)_encode_pointer((void*)(block));
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size = 32;
             result = 1;
         }
         return ((int)(result));
@@ -581,7 +581,7 @@ internal unsafe partial class Module1
         // The native object is addressed 28 bytes past the forwarder pointer it was given; this
         // offset must match the native class layout, or the wrong object is torn down and freed.
         IrrKlang.StreamForwarder* baseObject = (IrrKlang.StreamForwarder*)((sbyte*)(forwarder) + 28);
-        kz((IrrKlang.StreamForwarder*)(baseObject));
+        DestroyStreamForwarderParts((IrrKlang.StreamForwarder*)(baseObject));
         DestroyRefCounted((irrklang.IRefCounted*)(baseObject));
     }
     internal static unsafe irrklang.IFileReader* CreateFileReader(IrrKlang.FileFactoryForwarder* factory, sbyte* filename)
@@ -607,7 +607,7 @@ internal unsafe partial class Module1
             {
                 if (memory != null)
                 {
-                    reader = kv(memory, (System.IO.Stream)(stream), filename, 1);
+                    reader = ConstructStreamForwarder(memory, (System.IO.Stream)(stream), filename, 1);
                 }
                 constructed = true;
             }
@@ -962,21 +962,21 @@ internal unsafe partial class Module1
         return (handle.Target);
     }
     [FixedAddressValueType]
-    internal static bool dd = false;
+    internal static bool initializedPerProcess = false;
     [FixedAddressValueType]
-    internal static bool de = false;
+    internal static bool enteredDefaultDomain = false;
     [FixedAddressValueType]
-    internal static bool df = false;
+    internal static bool initializedNativeFromCctor = false;
     [FixedAddressValueType]
-    internal static bool dp = false;
+    internal static bool initializedNative = false;
     [FixedAddressValueType]
-    internal static int dg = 0;
+    internal static int domainCount = 0;
     [FixedAddressValueType]
-    internal static uint dt = 0;
+    internal static uint __exit_list_size = 0;
     [FixedAddressValueType]
-    internal static void** du = null;
+    internal static void** __onexitbegin_m = null;
     [FixedAddressValueType]
-    internal static void** dv = null;
+    internal static void** __onexitend_m = null;
     [FixedAddressValueType]
     internal static __enative_startup_state __native_startup_state = default(__enative_startup_state);
     [FixedAddressValueType]
@@ -1002,7 +1002,7 @@ internal unsafe partial class Module1
         };
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void jr(b.LanguageSupport* support)
+    internal static unsafe void InitializeStages(b.LanguageSupport* support)
     {
         // The stages run in order: the default domain's process-wide start, this domain's exit
         // list, then the registration for the unload events.
@@ -1018,32 +1018,32 @@ internal unsafe partial class Module1
         InitializeUninitializer(support);
         initialized = 1;
     }
-    internal static void jd()
+    internal static void EnterDefaultDomain()
     {
         // Entering marks the process-wide part for teardown at the last unload; its exit list is
         // set up once.
-        de = true;
-        if (iz() && !dd)
+        enteredDefaultDomain = true;
+        if (HasPerProcessWork() && !initializedPerProcess)
         {
             perProcessState = b.Progress.State.Started;
             _initatexit_m();
             perProcessState = b.Progress.State.Finished;
-            dd = true;
+            initializedPerProcess = true;
         };
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool iz()
+    internal static bool HasPerProcessWork()
     {
         // The module has process-wide work: the exit list that _initatexit_m sets up.
         return true;
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool ja()
+    internal static bool StartsNativeRuntime()
     {
         // The native runtime the module was linked with is not started from managed code here.
         return false;
     }
-    internal static unsafe void ju()
+    internal static unsafe void LeaveDefaultDomain()
     {
         if (NeedsUninitialization())
         {
@@ -1051,19 +1051,19 @@ internal unsafe partial class Module1
         };
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void kh(object value)
+    internal static unsafe void SetLockHandle(object value)
     {
         System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.Alloc(value);
         lockHandle = System.Runtime.InteropServices.GCHandle.ToIntPtr(handle).ToPointer();
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static object ki()
+    internal static object GetLockObject()
     {
         System.ValueType handle = GetLockHandle();
         return (handle != null) ? ((System.Runtime.InteropServices.GCHandle)(handle)).Target : null;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void kj()
+    internal static unsafe void FreeLockHandle()
     {
         System.ValueType handle = GetLockHandle();
         if (handle != null)
@@ -1074,12 +1074,12 @@ internal unsafe partial class Module1
     }
     internal static unsafe void _exit_callback()
     {
-        if (dt != 0)
+        if (__exit_list_size != 0)
         {
-            RunExitList(du, dv);
-            du = null;
-            dv = null;
-            dt = 0;
+            RunExitList(__onexitbegin_m, __onexitend_m);
+            __onexitbegin_m = null;
+            __onexitend_m = null;
+            __exit_list_size = 0;
             ReleaseLock();
         };
     }
@@ -1114,7 +1114,7 @@ internal unsafe partial class Module1
             System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr)(begin));
         };
     }
-    internal static unsafe IrrKlang.StreamForwarder* kv(IrrKlang.StreamForwarder* forwarder, System.IO.Stream stream, sbyte* filename, int mostDerived)
+    internal static unsafe IrrKlang.StreamForwarder* ConstructStreamForwarder(IrrKlang.StreamForwarder* forwarder, System.IO.Stream stream, sbyte* filename, int mostDerived)
     {
         // Only the most derived constructor makes the shared refcounted part at +28; the reader
         // part, the stream root at +8 and a copy of the file name in the string at +12 follow.
@@ -1135,10 +1135,10 @@ internal unsafe partial class Module1
         name->Length = length;
         return forwarder;
     }
-    internal static unsafe void kz(IrrKlang.StreamForwarder* refCounted)
+    internal static unsafe void DestroyStreamForwarderParts(IrrKlang.StreamForwarder* refCounted)
     {
         // Called, as DestroyStreamForwarder does, with the refcounted part at +28; the forwarder
-        // that kv filled starts 28 bytes before it.
+        // that ConstructStreamForwarder filled starts 28 bytes before it.
         IrrKlang.StreamForwarder* forwarder = (IrrKlang.StreamForwarder*)((sbyte*)(refCounted) - 28);
         irrklang.am* name = (irrklang.am*)((sbyte*)(forwarder) + 12);
         Deallocate(null, name->Text);
