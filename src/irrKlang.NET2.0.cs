@@ -18,17 +18,17 @@ internal unsafe partial class Module1
     [FixedAddressValueType]
     internal static int uninitialized = 0;
     [FixedAddressValueType]
-    internal static b.Progress.State vtablesState = default(b.Progress.State);
+    internal static CrtImplementationDetails.Progress.State vtablesState = default(CrtImplementationDetails.Progress.State);
     [FixedAddressValueType]
     internal static bool isDefaultDomain = false;
     [FixedAddressValueType]
-    internal static b.Progress.State nativeState = default(b.Progress.State);
+    internal static CrtImplementationDetails.Progress.State nativeState = default(CrtImplementationDetails.Progress.State);
     [FixedAddressValueType]
     internal static int initialized = 0;
     [FixedAddressValueType]
-    internal static b.Progress.State perProcessState = default(b.Progress.State);
+    internal static CrtImplementationDetails.Progress.State perProcessState = default(CrtImplementationDetails.Progress.State);
     [FixedAddressValueType]
-    internal static b.Progress.State perAppDomainState = default(b.Progress.State);
+    internal static CrtImplementationDetails.Progress.State perAppDomainState = default(CrtImplementationDetails.Progress.State);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void* _getFiberPtrId();
@@ -246,29 +246,29 @@ internal unsafe partial class Module1
     }
     internal static void ResetPerProcessState()
     {
-        perProcessState = default(b.Progress.State);
+        perProcessState = default(CrtImplementationDetails.Progress.State);
     }
     internal static void ResetNativeState()
     {
-        nativeState = default(b.Progress.State);
+        nativeState = default(CrtImplementationDetails.Progress.State);
     }
     internal static void ResetPerAppDomainState()
     {
-        perAppDomainState = default(b.Progress.State);
+        perAppDomainState = default(CrtImplementationDetails.Progress.State);
     }
     internal static void ResetVtablesState()
     {
-        vtablesState = default(b.Progress.State);
+        vtablesState = default(CrtImplementationDetails.Progress.State);
     }
-    internal static unsafe void InitializeDefaultAppDomain(b.LanguageSupport* support)
+    internal static unsafe void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* support)
     {
-        SetMessage((g*)(support), "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        SetMessage((MessageRoot*)(support), "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         EnterDefaultDomain();
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void InitializeUninitializer(b.LanguageSupport* support)
+    internal static unsafe void InitializeUninitializer(CrtImplementationDetails.LanguageSupport* support)
     {
-        SetMessage((g*)(support), "The C++ module failed to load during registration for the unload events.\n");
+        SetMessage((MessageRoot*)(support), "The C++ module failed to load during registration for the unload events.\n");
         RegisterModuleUninitializer(DomainUnload);
     }
     internal static void UninitializeAppDomain()
@@ -310,7 +310,7 @@ internal unsafe partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-    internal static unsafe void Cleanup(b.LanguageSupport* support, Exception innerException)
+    internal static unsafe void Cleanup(CrtImplementationDetails.LanguageSupport* support, Exception innerException)
     {
         try
         {
@@ -339,13 +339,13 @@ internal unsafe partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-    internal static unsafe void Initialize(b.LanguageSupport* support)
+    internal static unsafe void Initialize(CrtImplementationDetails.LanguageSupport* support)
     {
         bool counted = false;
         System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
-            SetMessage((g*)(support), "The C++ module failed to load.\n");
+            SetMessage((MessageRoot*)(support), "The C++ module failed to load.\n");
             System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
             // The increment sits in a finally block of a constrained region so it cannot be
             // interrupted by a thread abort; counted then tells the handlers whether Cleanup must
@@ -368,7 +368,7 @@ internal unsafe partial class Module1
             };
             // The message last stored by SetMessage names the stage that failed, so each init step
             // sets its own message before running.
-            ThrowModuleLoadException(GetMessage((g*)(support)), exception);
+            ThrowModuleLoadException(GetMessage((MessageRoot*)(support)), exception);
         }
         catch
         {
@@ -376,20 +376,20 @@ internal unsafe partial class Module1
             {
                 Cleanup(support, default(Exception));
             };
-            ThrowModuleLoadException(GetMessage((g*)(support)), default(Exception));
+            ThrowModuleLoadException(GetMessage((MessageRoot*)(support)), default(Exception));
         };
     }
-    internal static unsafe b.LanguageSupport* ConstructLanguageSupport(b.LanguageSupport* support)
+    internal static unsafe CrtImplementationDetails.LanguageSupport* ConstructLanguageSupport(CrtImplementationDetails.LanguageSupport* support)
     {
-        ConstructMessageRoot((g*)(support));
+        ConstructMessageRoot((MessageRoot*)(support));
         return support;
     }
-    internal static unsafe void DestroyLanguageSupport(b.LanguageSupport* support)
+    internal static unsafe void DestroyLanguageSupport(CrtImplementationDetails.LanguageSupport* support)
     {
-        DestroyMessageRoot((g*)(support));
+        DestroyMessageRoot((MessageRoot*)(support));
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe g* ConstructMessageRoot(g* root)
+    internal static unsafe MessageRoot* ConstructMessageRoot(MessageRoot* root)
     {
         // The message root stores a GC handle, first with no target, in the first four bytes of
         // native memory; SetMessage later swaps the target, and DestroyMessageRoot must free it
@@ -399,7 +399,7 @@ internal unsafe partial class Module1
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void DestroyMessageRoot(g* root)
+    internal static unsafe void DestroyMessageRoot(MessageRoot* root)
     {
         int value = *((int*)(root));
         System.IntPtr pointer = new(value);
@@ -408,7 +408,7 @@ internal unsafe partial class Module1
         *((int*)(root)) = 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe g* SetMessage(g* root, string t)
+    internal static unsafe MessageRoot* SetMessage(MessageRoot* root, string t)
     {
         int value = *((int*)(root));
         System.IntPtr pointer = new(value);
@@ -416,7 +416,7 @@ internal unsafe partial class Module1
         handle.Target = t;
         return root;
     }
-    internal static unsafe string GetMessage(g* root)
+    internal static unsafe string GetMessage(MessageRoot* root)
     {
         int value = *((int*)(root));
         System.IntPtr pointer = new(value);
@@ -562,7 +562,7 @@ internal unsafe partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static System.ModuleHandle GetThisModuleHandle()
     {
-        System.Type moduleType = typeof(b.ThisModule);
+        System.Type moduleType = typeof(CrtImplementationDetails.ThisModule);
         System.Reflection.Module module = moduleType.Module;
         return module.ModuleHandle;
     }
@@ -659,7 +659,7 @@ internal unsafe partial class Module1
                     {
                         origin = System.IO.SeekOrigin.Current;
                     }
-                    GetStreamTarget((al*)(streamRoot)).Seek(finalPos, (System.IO.SeekOrigin)(origin));
+                    GetStreamTarget((StreamRoot*)(streamRoot)).Seek(finalPos, (System.IO.SeekOrigin)(origin));
                 }
                 catch (Exception)
                 {
@@ -677,7 +677,7 @@ internal unsafe partial class Module1
         // Reads up to sizeToRead bytes of the stream at offset 8 into the native buffer and gives
         // the count read; -1 means the stream threw and 0 that it is null or at its end.
         IrrKlang.StreamForwarder* streamRoot = (IrrKlang.StreamForwarder*)((sbyte*)(forwarder) + 8);
-        System.IO.Stream stream = GetStream((al*)(streamRoot));
+        System.IO.Stream stream = GetStream((StreamRoot*)(streamRoot));
         if (stream != null)
         {
             try
@@ -699,12 +699,12 @@ internal unsafe partial class Module1
         try
         {
             IrrKlang.StreamForwarder* streamRoot = (IrrKlang.StreamForwarder*)((sbyte*)(forwarder) + 8);
-            System.IO.Stream stream = ((System.IO.Stream)(GetStream((al*)(streamRoot))));
+            System.IO.Stream stream = ((System.IO.Stream)(GetStream((StreamRoot*)(streamRoot))));
             if (stream != null)
             {
                 // Length is truncated to 32 bits without a check, so a stream of 5,000,000,000
                 // bytes reports 705,032,704; -1 signals an exception and 0 a null stream.
-                int size = unchecked((int)(GetStreamTarget((al*)(streamRoot)).Length));
+                int size = unchecked((int)(GetStreamTarget((StreamRoot*)(streamRoot)).Length));
                 return size;
             }
         }
@@ -719,12 +719,12 @@ internal unsafe partial class Module1
         try
         {
             IrrKlang.StreamForwarder* streamRoot = (IrrKlang.StreamForwarder*)((sbyte*)(forwarder) + 8);
-            System.IO.Stream stream = ((System.IO.Stream)(GetStream((al*)(streamRoot))));
+            System.IO.Stream stream = ((System.IO.Stream)(GetStream((StreamRoot*)(streamRoot))));
             if (stream != null)
             {
                 // Position is truncated to 32 bits like the size; -1 means the stream threw and 0
                 // means it is null.
-                int position = unchecked((int)(GetStreamTarget((al*)(streamRoot)).Position));
+                int position = unchecked((int)(GetStreamTarget((StreamRoot*)(streamRoot)).Position));
                 return position;
             }
         }
@@ -740,7 +740,7 @@ internal unsafe partial class Module1
         // is without copying.
         return (sbyte*)(*((int*)((sbyte*)(forwarder) + 12)));
     }
-    internal static unsafe IrrKlang.IFileFactory GetFileFactory(ak* root)
+    internal static unsafe IrrKlang.IFileFactory GetFileFactory(FileFactoryRoot* root)
     {
         int value = *((int*)(root));
         System.IntPtr pointer = new(value);
@@ -748,7 +748,7 @@ internal unsafe partial class Module1
         IrrKlang.IFileFactory fileFactory = (IrrKlang.IFileFactory)(handle.Target);
         return fileFactory;
     }
-    internal static unsafe al* ConstructStreamRoot(al* root, System.IO.Stream t)
+    internal static unsafe StreamRoot* ConstructStreamRoot(StreamRoot* root, System.IO.Stream t)
     {
         // Each root stores a normal GC handle to its managed object in the first four bytes of
         // native memory; the object stays alive until the matching Destroy frees the handle.
@@ -757,7 +757,7 @@ internal unsafe partial class Module1
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void DestroyStreamRoot(al* root)
+    internal static unsafe void DestroyStreamRoot(StreamRoot* root)
     {
         int value = *((int*)(root));
         System.IntPtr pointer = new(value);
@@ -766,7 +766,7 @@ internal unsafe partial class Module1
         *((int*)(root)) = 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe al* SetStream(al* root, System.IO.Stream t)
+    internal static unsafe StreamRoot* SetStream(StreamRoot* root, System.IO.Stream t)
     {
         int value = *((int*)(root));
         System.IntPtr pointer = new(value);
@@ -774,14 +774,14 @@ internal unsafe partial class Module1
         handle.Target = t;
         return root;
     }
-    internal static unsafe System.IO.Stream GetStream(al* root)
+    internal static unsafe System.IO.Stream GetStream(StreamRoot* root)
     {
         int value = *((int*)(root));
         System.IntPtr pointer = new(value);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
         return (System.IO.Stream)((handle.Target));
     }
-    internal static unsafe System.IO.Stream GetStreamTarget(al* root)
+    internal static unsafe System.IO.Stream GetStreamTarget(StreamRoot* root)
     {
         int value = *((int*)(root));
         System.IntPtr pointer = new(value);
@@ -804,14 +804,14 @@ internal unsafe partial class Module1
     {
         delete(ptr);
     }
-    internal static unsafe ak* ConstructFileFactoryRoot(ak* root, IrrKlang.IFileFactory t)
+    internal static unsafe FileFactoryRoot* ConstructFileFactoryRoot(FileFactoryRoot* root, IrrKlang.IFileFactory t)
     {
         System.IntPtr handle = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc((object)t);
         *((int*)(root)) = (int)handle.ToPointer();
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void DestroyFileFactoryRoot(ak* root)
+    internal static unsafe void DestroyFileFactoryRoot(FileFactoryRoot* root)
     {
         int value = *((int*)(root));
         System.IntPtr pointer = new(value);
@@ -859,14 +859,14 @@ internal unsafe partial class Module1
             clearUserDataHandle.Target = null;
         };
     }
-    internal static unsafe ah* ConstructReceiverRoot(ah* root, IrrKlang.ISoundStopEventReceiver t)
+    internal static unsafe ReceiverRoot* ConstructReceiverRoot(ReceiverRoot* root, IrrKlang.ISoundStopEventReceiver t)
     {
         System.IntPtr handle = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc((object)t);
         *((int*)(root)) = (int)handle.ToPointer();
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void DestroyReceiverRoot(ah* root)
+    internal static unsafe void DestroyReceiverRoot(ReceiverRoot* root)
     {
         int value = *((int*)(root));
         System.IntPtr pointer = new(value);
@@ -875,7 +875,7 @@ internal unsafe partial class Module1
         *((int*)(root)) = 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe ah* SetReceiver(ah* root, IrrKlang.ISoundStopEventReceiver t)
+    internal static unsafe ReceiverRoot* SetReceiver(ReceiverRoot* root, IrrKlang.ISoundStopEventReceiver t)
     {
         int value = *((int*)(root));
         System.IntPtr pointer = new(value);
@@ -883,7 +883,7 @@ internal unsafe partial class Module1
         handle.Target = t;
         return root;
     }
-    internal static unsafe IrrKlang.ISoundStopEventReceiver GetReceiver(ah* root)
+    internal static unsafe IrrKlang.ISoundStopEventReceiver GetReceiver(ReceiverRoot* root)
     {
         int value = *((int*)(root));
         System.IntPtr pointer = new(value);
@@ -891,7 +891,7 @@ internal unsafe partial class Module1
         IrrKlang.ISoundStopEventReceiver receiver = (IrrKlang.ISoundStopEventReceiver)((handle.Target));
         return receiver;
     }
-    internal static unsafe IrrKlang.ISoundStopEventReceiver GetReceiverTarget(ah* root)
+    internal static unsafe IrrKlang.ISoundStopEventReceiver GetReceiverTarget(ReceiverRoot* root)
     {
         int value = *((int*)(root));
         System.IntPtr pointer = new(value);
@@ -899,14 +899,14 @@ internal unsafe partial class Module1
         IrrKlang.ISoundStopEventReceiver receiver = (IrrKlang.ISoundStopEventReceiver)(handle.Target);
         return receiver;
     }
-    internal static unsafe ai* ConstructSoundRoot(ai* root, IrrKlang.ISound t)
+    internal static unsafe SoundRoot* ConstructSoundRoot(SoundRoot* root, IrrKlang.ISound t)
     {
         System.IntPtr handle = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc((object)t);
         *((int*)(root)) = (int)handle.ToPointer();
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void DestroySoundRoot(ai* root)
+    internal static unsafe void DestroySoundRoot(SoundRoot* root)
     {
         int value = *((int*)(root));
         System.IntPtr pointer = new(value);
@@ -915,7 +915,7 @@ internal unsafe partial class Module1
         *((int*)(root)) = 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe ai* SetSound(ai* root, IrrKlang.ISound t)
+    internal static unsafe SoundRoot* SetSound(SoundRoot* root, IrrKlang.ISound t)
     {
         int value = *((int*)(root));
         System.IntPtr pointer = new(value);
@@ -923,21 +923,21 @@ internal unsafe partial class Module1
         handle.Target = t;
         return root;
     }
-    internal static unsafe IrrKlang.ISound GetSound(ai* root)
+    internal static unsafe IrrKlang.ISound GetSound(SoundRoot* root)
     {
         int value = *((int*)(root));
         System.IntPtr pointer = new(value);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
         return (IrrKlang.ISound)((handle.Target));
     }
-    internal static unsafe aj* ConstructObjectRoot(aj* root, object t)
+    internal static unsafe ObjectRoot* ConstructObjectRoot(ObjectRoot* root, object t)
     {
         System.IntPtr handle = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(t);
         *((int*)(root)) = (int)handle.ToPointer();
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void DestroyObjectRoot(aj* root)
+    internal static unsafe void DestroyObjectRoot(ObjectRoot* root)
     {
         int value = *((int*)(root));
         System.IntPtr pointer = new(value);
@@ -946,7 +946,7 @@ internal unsafe partial class Module1
         *((int*)(root)) = 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe aj* SetObject(aj* root, object t)
+    internal static unsafe ObjectRoot* SetObject(ObjectRoot* root, object t)
     {
         int value = *((int*)(root));
         System.IntPtr pointer = new(value);
@@ -954,7 +954,7 @@ internal unsafe partial class Module1
         handle.Target = t;
         return root;
     }
-    internal static unsafe object GetObject(aj* root)
+    internal static unsafe object GetObject(ObjectRoot* root)
     {
         int value = *((int*)(root));
         System.IntPtr pointer = new(value);
@@ -990,7 +990,7 @@ internal unsafe partial class Module1
     [ModuleInitializer]
     internal static unsafe void InitializeModule()
     {
-        b.LanguageSupport support;
+        CrtImplementationDetails.LanguageSupport support;
         ConstructLanguageSupport(&support);
         try
         {
@@ -1002,7 +1002,7 @@ internal unsafe partial class Module1
         };
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void InitializeStages(b.LanguageSupport* support)
+    internal static unsafe void InitializeStages(CrtImplementationDetails.LanguageSupport* support)
     {
         // The stages run in order: the default domain's process-wide start, this domain's exit
         // list, then the registration for the unload events.
@@ -1011,10 +1011,10 @@ internal unsafe partial class Module1
         {
             InitializeDefaultAppDomain(support);
         };
-        SetMessage((g*)(support), "The C++ module failed to load during appdomain initialization.\n");
-        perAppDomainState = b.Progress.State.Started;
+        SetMessage((MessageRoot*)(support), "The C++ module failed to load during appdomain initialization.\n");
+        perAppDomainState = CrtImplementationDetails.Progress.State.Started;
         _initatexit_app_domain();
-        perAppDomainState = b.Progress.State.Finished;
+        perAppDomainState = CrtImplementationDetails.Progress.State.Finished;
         InitializeUninitializer(support);
         initialized = 1;
     }
@@ -1025,9 +1025,9 @@ internal unsafe partial class Module1
         enteredDefaultDomain = true;
         if (HasPerProcessWork() && !initializedPerProcess)
         {
-            perProcessState = b.Progress.State.Started;
+            perProcessState = CrtImplementationDetails.Progress.State.Started;
             _initatexit_m();
-            perProcessState = b.Progress.State.Finished;
+            perProcessState = CrtImplementationDetails.Progress.State.Finished;
             initializedPerProcess = true;
         };
     }
@@ -1123,7 +1123,7 @@ internal unsafe partial class Module1
             ConstructRefCounted((irrklang.IRefCounted*)((sbyte*)(forwarder) + 28));
         }
         InitFileReader((irrklang.IFileReader*)(forwarder), 0);
-        ConstructStreamRoot((al*)((sbyte*)(forwarder) + 8), stream);
+        ConstructStreamRoot((StreamRoot*)((sbyte*)(forwarder) + 8), stream);
         irrklang.am* name = (irrklang.am*)((sbyte*)(forwarder) + 12);
         int length = 0;
         while (filename[length] != 0)
@@ -1143,11 +1143,11 @@ internal unsafe partial class Module1
         irrklang.am* name = (irrklang.am*)((sbyte*)(forwarder) + 12);
         Deallocate(null, name->Text);
         name->Text = null;
-        DestroyStreamRoot((al*)((sbyte*)(forwarder) + 8));
+        DestroyStreamRoot((StreamRoot*)((sbyte*)(forwarder) + 8));
         DestroyFileReader((irrklang.IFileReader*)(forwarder));
     }
 }
-namespace b
+namespace CrtImplementationDetails
 {
     internal class Progress
     {
@@ -1159,7 +1159,7 @@ namespace b
         }
     }
     /// <summary>
-    /// Holds the message root (g) in its first four bytes.
+    /// Holds the message root in its first four bytes.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     internal struct LanguageSupport
@@ -1169,30 +1169,30 @@ namespace b
     {
     }
 }
-// One-slot roots: four bytes of native memory holding a GC handle to one managed object (g the
-// start-up message, ah a receiver, ai a sound, aj user data, ak a file factory, al a stream).
+// One-slot roots: four bytes of native memory holding a GC handle to one managed object, the
+// start-up message, a receiver, a sound, user data, a file factory or a stream.
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct g
+internal struct MessageRoot
 {
 }
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct ah
+internal struct ReceiverRoot
 {
 }
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct ai
+internal struct SoundRoot
 {
 }
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct aj
+internal struct ObjectRoot
 {
 }
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct ak
+internal struct FileFactoryRoot
 {
 }
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct al
+internal struct StreamRoot
 {
 }
 [StructLayout(LayoutKind.Sequential, Size = 16)]

@@ -223,7 +223,7 @@ namespace irrklang
             }
             foreach (IntPtr factory in lists.FileFactories)
             {
-                Module1.DestroyFileFactoryRoot((ak*)((sbyte*)(factory) + 8));
+                Module1.DestroyFileFactoryRoot((FileFactoryRoot*)((sbyte*)(factory) + 8));
                 Module1.DestroyFileFactory((IFileFactory*)(factory));
                 Module1.delete((void*)(factory));
             }

@@ -78,17 +78,17 @@ namespace IrrKlang
 			{
 				EventForwarder* forwarder = (EventForwarder*)Module1.@new((uint)sizeof(EventForwarder));
 				Module1.ConstructStopEventReceiver((irrklang.ISoundStopEventReceiver*)forwarder);
-				Module1.ConstructReceiverRoot((ah*)((sbyte*)forwarder + 4), reciever);
-				Module1.ConstructSoundRoot((ai*)((sbyte*)forwarder + 8), this);
-				Module1.ConstructObjectRoot((aj*)((sbyte*)forwarder + 12), userData);
+				Module1.ConstructReceiverRoot((ReceiverRoot*)((sbyte*)forwarder + 4), reciever);
+				Module1.ConstructSoundRoot((SoundRoot*)((sbyte*)forwarder + 8), this);
+				Module1.ConstructObjectRoot((ObjectRoot*)((sbyte*)forwarder + 12), userData);
 				this.Forwarder = forwarder;
 			}
 			this.NativeSound->setSoundStopEventReceiver((irrklang.ISoundStopEventReceiver*)this.Forwarder, null);
 			if (previous != null)
 			{
-				Module1.DestroyReceiverRoot((ah*)((sbyte*)previous + 4));
-				Module1.DestroySoundRoot((ai*)((sbyte*)previous + 8));
-				Module1.DestroyObjectRoot((aj*)((sbyte*)previous + 12));
+				Module1.DestroyReceiverRoot((ReceiverRoot*)((sbyte*)previous + 4));
+				Module1.DestroySoundRoot((SoundRoot*)((sbyte*)previous + 8));
+				Module1.DestroyObjectRoot((ObjectRoot*)((sbyte*)previous + 12));
 				Module1.DestroyStopEventReceiver((irrklang.ISoundStopEventReceiver*)previous);
 				Module1.delete(previous);
 			}
@@ -436,7 +436,7 @@ namespace IrrKlang
 		{
 			FileFactoryForwarder* forwarder = (FileFactoryForwarder*)Module1.@new((uint)sizeof(FileFactoryForwarder));
 			Module1.InitFileFactory((irrklang.IFileFactory*)forwarder, 1);
-			Module1.ConstructFileFactoryRoot((ak*)((sbyte*)forwarder + 8), fileFactory);
+			Module1.ConstructFileFactoryRoot((FileFactoryRoot*)((sbyte*)forwarder + 8), fileFactory);
 			this.NativeEngine->addFileFactory((irrklang.IFileFactory*)forwarder);
 		}
 		public unsafe irrklang.ISoundEngine* internalGetNativeEngine()
