@@ -168,10 +168,10 @@ internal unsafe partial class Module1
     public static partial irrklang.ISoundStopEventReceiver* ConstructStopEventReceiver(irrklang.ISoundStopEventReceiver* p0);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static partial irrklang.bn* ConstructVector(irrklang.bn* p0, float p1, float p2, float p3);
+    public static partial irrklang.Vector3D* ConstructVector(irrklang.Vector3D* p0, float p1, float p2, float p3);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static partial irrklang.bn* ConstructVector(irrklang.bn* p0, irrklang.bn* p1);
+    public static partial irrklang.Vector3D* ConstructVector(irrklang.Vector3D* p0, irrklang.Vector3D* p1);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     public static extern irrklang.ISoundDeviceList* CreateSoundDeviceList(int p0, sbyte* p1);
@@ -788,7 +788,7 @@ internal unsafe partial class Module1
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
         return (System.IO.Stream)((handle.Target));
     }
-    internal static unsafe sbyte* GetStringPointer(irrklang.am* text)
+    internal static unsafe sbyte* GetStringPointer(irrklang.NativeString* text)
     {
         return (sbyte*)(*((int*)(text)));
     }
@@ -796,11 +796,11 @@ internal unsafe partial class Module1
     /// The allocator argument is ignored; memory comes from the native new and must be released
     /// with Deallocate.
     /// </summary>
-    internal static unsafe void* Allocate(irrklang.an* allocator, uint cnt)
+    internal static unsafe void* Allocate(irrklang.NativeStringAllocator* allocator, uint cnt)
     {
         return @new((uint)(cnt));
     }
-    internal static unsafe void Deallocate(irrklang.an* allocator, void* ptr)
+    internal static unsafe void Deallocate(irrklang.NativeStringAllocator* allocator, void* ptr)
     {
         delete(ptr);
     }
@@ -1124,7 +1124,7 @@ internal unsafe partial class Module1
         }
         InitFileReader((irrklang.IFileReader*)(forwarder), 0);
         ConstructStreamRoot((StreamRoot*)((sbyte*)(forwarder) + 8), stream);
-        irrklang.am* name = (irrklang.am*)((sbyte*)(forwarder) + 12);
+        irrklang.NativeString* name = (irrklang.NativeString*)((sbyte*)(forwarder) + 12);
         int length = 0;
         while (filename[length] != 0)
         {
@@ -1140,7 +1140,7 @@ internal unsafe partial class Module1
         // Called, as DestroyStreamForwarder does, with the refcounted part at +28; the forwarder
         // that ConstructStreamForwarder filled starts 28 bytes before it.
         IrrKlang.StreamForwarder* forwarder = (IrrKlang.StreamForwarder*)((sbyte*)(refCounted) - 28);
-        irrklang.am* name = (irrklang.am*)((sbyte*)(forwarder) + 12);
+        irrklang.NativeString* name = (irrklang.NativeString*)((sbyte*)(forwarder) + 12);
         Deallocate(null, name->Text);
         name->Text = null;
         DestroyStreamRoot((StreamRoot*)((sbyte*)(forwarder) + 8));
@@ -1218,7 +1218,7 @@ namespace IrrKlang
     }
     /// <summary>
     /// The native file reader over a managed stream: the reader part at +0, the stream root at +8,
-    /// the file name (irrklang.am) at +12 and the refcounted part at +28.
+    /// the file name (irrklang.NativeString) at +12 and the refcounted part at +28.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 36)]
     internal struct StreamForwarder

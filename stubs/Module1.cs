@@ -134,14 +134,14 @@ internal unsafe partial class Module1
         delete(p0);
         return true;
     }
-    public static partial irrklang.bn* ConstructVector(irrklang.bn* p0, float p1, float p2, float p3)
+    public static partial irrklang.Vector3D* ConstructVector(irrklang.Vector3D* p0, float p1, float p2, float p3)
     {
         p0->X = p1;
         p0->Y = p2;
         p0->Z = p3;
         return p0;
     }
-    public static partial irrklang.bn* ConstructVector(irrklang.bn* p0, irrklang.bn* p1)
+    public static partial irrklang.Vector3D* ConstructVector(irrklang.Vector3D* p0, irrklang.Vector3D* p1)
     {
         *p0 = *p1;
         return p0;

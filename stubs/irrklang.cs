@@ -21,7 +21,7 @@ namespace irrklang
         internal int ReferenceCounter;
         internal int Kind;
     }
-    public struct bn
+    public struct Vector3D
     {
         public float X;
         public float Y;
@@ -31,15 +31,15 @@ namespace irrklang
     /// A native string: its characters, allocated with Module1.Allocate, and its length.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 16)]
-    public unsafe struct am
+    public unsafe struct NativeString
     {
         internal sbyte* Text;
         internal int Length;
     }
     /// <summary>
-    /// The allocator of am; it has no state.
+    /// The allocator of NativeString; it has no state.
     /// </summary>
-    public struct an
+    public struct NativeStringAllocator
     {
     }
     // The interface parts that the forwarders start with: the table and base-offset slots of the
@@ -87,7 +87,7 @@ namespace irrklang
         internal ISoundSource* Source;
         internal ISoundStopEventReceiver* Receiver;
         internal void* UserData;
-        internal bn Position;
+        internal Vector3D Position;
         internal int StreamMode;
         internal bool Is3D;
         internal bool Looped;
@@ -150,10 +150,10 @@ namespace irrklang
         internal int Options;
         internal sbyte* Device;
         internal int Lists;
-        internal bn ListenerPosition;
-        internal bn ListenerLookDirection;
-        internal bn ListenerVelocity;
-        internal bn ListenerUpVector;
+        internal Vector3D ListenerPosition;
+        internal Vector3D ListenerLookDirection;
+        internal Vector3D ListenerVelocity;
+        internal Vector3D ListenerUpVector;
         internal SoundEngineLists State
         {
             get
@@ -166,12 +166,12 @@ namespace irrklang
             this.Print("play2D(\"{0}\", looped {1}, paused {2}, stream mode {3}, effects {4})", new string(soundFileName), playLooped, startPaused, streamMode, enableSoundEffects);
             return this.play(soundFileName, null, playLooped, startPaused, streamMode, enableSoundEffects);
         }
-        internal ISound* play3D(sbyte* soundFileName, bn position, bool playLooped, bool startPaused, int streamMode, bool enableSoundEffects)
+        internal ISound* play3D(sbyte* soundFileName, Vector3D position, bool playLooped, bool startPaused, int streamMode, bool enableSoundEffects)
         {
             this.Print("play3D(\"{0}\", position ({1}, {2}, {3}), looped {4}, paused {5}, stream mode {6}, effects {7})", new string(soundFileName), position.X, position.Y, position.Z, playLooped, startPaused, streamMode, enableSoundEffects);
             return this.play(soundFileName, &position, playLooped, startPaused, streamMode, enableSoundEffects);
         }
-        internal void setListenerPosition(bn pos, bn lookdir, bn velPerSecond, bn upVector)
+        internal void setListenerPosition(Vector3D pos, Vector3D lookdir, Vector3D velPerSecond, Vector3D upVector)
         {
             this.Print("setListenerPosition(position ({0}, {1}, {2}), look direction ({3}, {4}, {5}), velocity ({6}, {7}, {8}), up ({9}, {10}, {11}))", pos.X, pos.Y, pos.Z, lookdir.X, lookdir.Y, lookdir.Z, velPerSecond.X, velPerSecond.Y, velPerSecond.Z, upVector.X, upVector.Y, upVector.Z);
             fixed (ISoundEngine* self = &this)
@@ -230,7 +230,7 @@ namespace irrklang
             GCHandle.FromIntPtr(new IntPtr(this.Lists)).Free();
             Module1.delete(this.Device);
         }
-        private ISound* play(sbyte* soundFileName, bn* position, bool playLooped, bool startPaused, int streamMode, bool enableSoundEffects)
+        private ISound* play(sbyte* soundFileName, Vector3D* position, bool playLooped, bool startPaused, int streamMode, bool enableSoundEffects)
         {
             ISoundSource* source = this.findSource(soundFileName, true);
             if (source == null)

@@ -309,7 +309,7 @@ namespace IrrKlang
 		}
 		public unsafe ISound Play3D(string soundFilename, float posX, float posY, float posZ, [MarshalAs(UnmanagedType.U1)] bool playLooped, [MarshalAs(UnmanagedType.U1)] bool startPaused, StreamMode streamMode, [MarshalAs(UnmanagedType.U1)] bool enableSoundEffects)
 		{
-			irrklang.bn position;
+			irrklang.Vector3D position;
 			Module1.ConstructVector(&position, posX, posY, posZ);
 			IntPtr name = Marshal.StringToHGlobalAnsi(soundFilename);
 			irrklang.ISound* sound = this.NativeEngine->play3D((sbyte*)name, position, playLooped, startPaused, (int)streamMode, enableSoundEffects);
@@ -330,10 +330,10 @@ namespace IrrKlang
 		}
 		public unsafe void SetListenerPosition(float posX, float posY, float posZ, float lookDirX, float lookDirY, float lookDirZ, float velPerSecX, float velPerSecY, float velPerSecZ, float upVectorX, float upVectorY, float upVectorZ)
 		{
-			irrklang.bn pos;
-			irrklang.bn lookdir;
-			irrklang.bn velPerSecond;
-			irrklang.bn upVector;
+			irrklang.Vector3D pos;
+			irrklang.Vector3D lookdir;
+			irrklang.Vector3D velPerSecond;
+			irrklang.Vector3D upVector;
 			Module1.ConstructVector(&pos, posX, posY, posZ);
 			Module1.ConstructVector(&lookdir, lookDirX, lookDirY, lookDirZ);
 			Module1.ConstructVector(&velPerSecond, velPerSecX, velPerSecY, velPerSecZ);
