@@ -7,10 +7,10 @@ internal unsafe partial class Module1
 {
     [SuppressUnmanagedCodeSecurity]
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-    public static partial void* _encode_pointer(void* p0);
+    public static partial void* _encode_pointer(void* pointer);
     [SuppressUnmanagedCodeSecurity]
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-    public static partial void* _decode_pointer(void* p0);
+    public static partial void* _decode_pointer(void* pointer);
     [DllImport("MSVCR80.dll", CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
@@ -71,7 +71,7 @@ internal unsafe partial class Module1
     public static extern void ThrowNestedModuleLoadException(Exception p0, Exception p1);
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    public static partial void RegisterModuleUninitializer(EventHandler p0);
+    public static partial void RegisterModuleUninitializer(EventHandler handler);
     [DllImport("MSVCR80.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "_cexit", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
@@ -110,19 +110,19 @@ internal unsafe partial class Module1
     public static extern bool ConvertWideString(char* p0, sbyte* p1, int p2);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static partial irrklang.IAudioRecorder* CreateAudioRecorder(irrklang.ISoundEngine* p0, int p1, sbyte* p2, sbyte* p3);
+    public static partial irrklang.IAudioRecorder* CreateAudioRecorder(irrklang.ISoundEngine* engine, int driver, sbyte* deviceID, sbyte* reserved);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void* DeleteRefCounted(irrklang.IRefCounted* p0, uint p1);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static partial void DestroyFileReader(irrklang.IFileReader* p0);
+    public static partial void DestroyFileReader(irrklang.IFileReader* reader);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void* DeleteFileReader(irrklang.IFileReader* p0, uint p1);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static partial irrklang.IFileReader* InitFileReader(irrklang.IFileReader* p0, int p1);
+    public static partial irrklang.IFileReader* InitFileReader(irrklang.IFileReader* reader, int mostDerived);
     [DllImport("libc", CallingConvention = CallingConvention.Cdecl, EntryPoint = "malloc", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
@@ -141,37 +141,37 @@ internal unsafe partial class Module1
     public static extern void FreeMemory(void* p0);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static partial irrklang.IRefCounted* ConstructRefCounted(irrklang.IRefCounted* p0);
+    public static partial irrklang.IRefCounted* ConstructRefCounted(irrklang.IRefCounted* refCounted);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static partial void DestroyRefCounted(irrklang.IRefCounted* p0);
+    public static partial void DestroyRefCounted(irrklang.IRefCounted* refCounted);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static partial void DestroyFileFactory(irrklang.IFileFactory* p0);
+    public static partial void DestroyFileFactory(irrklang.IFileFactory* factory);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void* DeleteFileFactory(irrklang.IFileFactory* p0, uint p1);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static partial irrklang.IFileFactory* InitFileFactory(irrklang.IFileFactory* p0, int p1);
+    public static partial irrklang.IFileFactory* InitFileFactory(irrklang.IFileFactory* factory, int mostDerived);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static partial irrklang.ISoundEngine* CreateSoundEngine(int p0, int p1, sbyte* p2, sbyte* p3);
+    public static partial irrklang.ISoundEngine* CreateSoundEngine(int driver, int options, sbyte* deviceID, sbyte* reserved);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static partial void DestroyStopEventReceiver(irrklang.ISoundStopEventReceiver* p0);
+    public static partial void DestroyStopEventReceiver(irrklang.ISoundStopEventReceiver* receiver);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void* DeleteStopEventReceiver(irrklang.ISoundStopEventReceiver* p0, uint p1);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static partial irrklang.ISoundStopEventReceiver* ConstructStopEventReceiver(irrklang.ISoundStopEventReceiver* p0);
+    public static partial irrklang.ISoundStopEventReceiver* ConstructStopEventReceiver(irrklang.ISoundStopEventReceiver* receiver);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static partial irrklang.Vector3D* ConstructVector(irrklang.Vector3D* p0, float p1, float p2, float p3);
+    public static partial irrklang.Vector3D* ConstructVector(irrklang.Vector3D* vector, float x, float y, float z);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static partial irrklang.Vector3D* ConstructVector(irrklang.Vector3D* p0, irrklang.Vector3D* p1);
+    public static partial irrklang.Vector3D* ConstructVector(irrklang.Vector3D* vector, irrklang.Vector3D* other);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     public static extern irrklang.ISoundDeviceList* CreateSoundDeviceList(int p0, sbyte* p1);
@@ -180,11 +180,11 @@ internal unsafe partial class Module1
     public static extern irrklang.ISoundDeviceList* CreateRecorderDeviceList(int p0, sbyte* p1);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    public static partial void Grab(irrklang.IRefCounted* p0);
+    public static partial void Grab(irrklang.IRefCounted* refCounted);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     [return: MarshalAs(UnmanagedType.U1)]
-    public static partial bool Drop(irrklang.IRefCounted* p0);
+    public static partial bool Drop(irrklang.IRefCounted* refCounted);
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     public static extern int GetSampleSize(irrklang.SAudioStreamFormat* p0);

@@ -8,18 +8,18 @@ using System.Runtime.InteropServices;
 internal unsafe partial class Module1
 {
     private static readonly long pointerCookie = new Random().Next() | 1;
-    public static partial void* _encode_pointer(void* p0)
+    public static partial void* _encode_pointer(void* pointer)
     {
-        return (void*)((long)(p0) ^ pointerCookie);
+        return (void*)((long)(pointer) ^ pointerCookie);
     }
-    public static partial void* _decode_pointer(void* p0)
+    public static partial void* _decode_pointer(void* pointer)
     {
-        return (void*)((long)(p0) ^ pointerCookie);
+        return (void*)((long)(pointer) ^ pointerCookie);
     }
-    public static partial void RegisterModuleUninitializer(EventHandler p0)
+    public static partial void RegisterModuleUninitializer(EventHandler handler)
     {
-        AppDomain.CurrentDomain.DomainUnload += p0;
-        AppDomain.CurrentDomain.ProcessExit += p0;
+        AppDomain.CurrentDomain.DomainUnload += handler;
+        AppDomain.CurrentDomain.ProcessExit += handler;
     }
     /// <summary>
     /// The drivers this OS could have; the engine and the recorder refuse the others, as the native
@@ -51,129 +51,129 @@ internal unsafe partial class Module1
         Buffer.MemoryCopy(text, copy, length + 1, length + 1);
         return copy;
     }
-    public static partial irrklang.ISoundEngine* CreateSoundEngine(int p0, int p1, sbyte* p2, sbyte* p3)
+    public static partial irrklang.ISoundEngine* CreateSoundEngine(int driver, int options, sbyte* deviceID, sbyte* reserved)
     {
-        string device = (p2 != null) ? new string(p2) : "default";
-        if (!IsDriverOfThisSystem(p0))
+        string device = (deviceID != null) ? new string(deviceID) : "default";
+        if (!IsDriverOfThisSystem(driver))
         {
-            PrintDebugInfo(p1, "driver {0} is not available on this system", (IrrKlang.SoundOutputDriver)(p0));
+            PrintDebugInfo(options, "driver {0} is not available on this system", (IrrKlang.SoundOutputDriver)(driver));
             return null;
         }
         irrklang.ISoundEngine* engine = (irrklang.ISoundEngine*)(@new((uint)(sizeof(irrklang.ISoundEngine))));
         *engine = default(irrklang.ISoundEngine);
         ConstructRefCounted(&engine->RefCounted);
         engine->RefCounted.Kind = irrklang.IRefCounted.Engine;
-        engine->Driver = p0;
-        engine->Options = p1;
-        engine->Device = CopyString(p2);
+        engine->Driver = driver;
+        engine->Options = options;
+        engine->Device = CopyString(deviceID);
         engine->Lists = (int)(IntPtr)(GCHandle.Alloc(new irrklang.SoundEngineLists()));
         ConstructVector(&engine->ListenerLookDirection, 0f, 0f, 1f);
         ConstructVector(&engine->ListenerUpVector, 0f, 1f, 0f);
-        PrintDebugInfo(p1, "engine created with driver {0}, options {1}, device {2}", (IrrKlang.SoundOutputDriver)(p0), p1, device);
+        PrintDebugInfo(options, "engine created with driver {0}, options {1}, device {2}", (IrrKlang.SoundOutputDriver)(driver), options, device);
         return engine;
     }
-    public static partial irrklang.IAudioRecorder* CreateAudioRecorder(irrklang.ISoundEngine* p0, int p1, sbyte* p2, sbyte* p3)
+    public static partial irrklang.IAudioRecorder* CreateAudioRecorder(irrklang.ISoundEngine* engine, int driver, sbyte* deviceID, sbyte* reserved)
     {
-        string device = (p2 != null) ? new string(p2) : "default";
-        if (!IsDriverOfThisSystem(p1))
+        string device = (deviceID != null) ? new string(deviceID) : "default";
+        if (!IsDriverOfThisSystem(driver))
         {
-            PrintDebugInfo(p0->Options, "recording driver {0} is not available on this system", (IrrKlang.SoundOutputDriver)(p1));
+            PrintDebugInfo(engine->Options, "recording driver {0} is not available on this system", (IrrKlang.SoundOutputDriver)(driver));
             return null;
         }
         irrklang.IAudioRecorder* recorder = (irrklang.IAudioRecorder*)(@new((uint)(sizeof(irrklang.IAudioRecorder))));
         ConstructRefCounted(&recorder->RefCounted);
         recorder->RefCounted.Kind = irrklang.IRefCounted.Recorder;
-        Grab(&p0->RefCounted);
-        recorder->Engine = p0;
-        recorder->Driver = p1;
-        recorder->Device = CopyString(p2);
-        PrintDebugInfo(p0->Options, "recorder created with driver {0}, device {1}", (IrrKlang.SoundOutputDriver)(p1), device);
+        Grab(&engine->RefCounted);
+        recorder->Engine = engine;
+        recorder->Driver = driver;
+        recorder->Device = CopyString(deviceID);
+        PrintDebugInfo(engine->Options, "recorder created with driver {0}, device {1}", (IrrKlang.SoundOutputDriver)(driver), device);
         return recorder;
     }
-    public static partial irrklang.IRefCounted* ConstructRefCounted(irrklang.IRefCounted* p0)
+    public static partial irrklang.IRefCounted* ConstructRefCounted(irrklang.IRefCounted* refCounted)
     {
-        p0->ReferenceCounter = 1;
-        p0->Kind = 0;
-        return p0;
+        refCounted->ReferenceCounter = 1;
+        refCounted->Kind = 0;
+        return refCounted;
     }
-    public static partial void DestroyRefCounted(irrklang.IRefCounted* p0)
+    public static partial void DestroyRefCounted(irrklang.IRefCounted* refCounted)
     {
-        *p0 = default(irrklang.IRefCounted);
+        *refCounted = default(irrklang.IRefCounted);
     }
-    public static partial void Grab(irrklang.IRefCounted* p0)
+    public static partial void Grab(irrklang.IRefCounted* refCounted)
     {
-        p0->ReferenceCounter = p0->ReferenceCounter + 1;
+        refCounted->ReferenceCounter = refCounted->ReferenceCounter + 1;
     }
     /// <summary>
     /// Drops one reference; the last one releases what the object holds and frees it, and then
     /// gives true.
     /// </summary>
-    public static partial bool Drop(irrklang.IRefCounted* p0)
+    public static partial bool Drop(irrklang.IRefCounted* refCounted)
     {
-        p0->ReferenceCounter = p0->ReferenceCounter - 1;
-        if (p0->ReferenceCounter > 0)
+        refCounted->ReferenceCounter = refCounted->ReferenceCounter - 1;
+        if (refCounted->ReferenceCounter > 0)
         {
             return false;
         }
-        switch (p0->Kind)
+        switch (refCounted->Kind)
         {
             case irrklang.IRefCounted.Engine:
-                ((irrklang.ISoundEngine*)(p0))->release();
+                ((irrklang.ISoundEngine*)(refCounted))->release();
                 break;
             case irrklang.IRefCounted.Sound:
-                ((irrklang.ISound*)(p0))->release();
+                ((irrklang.ISound*)(refCounted))->release();
                 break;
             case irrklang.IRefCounted.Source:
-                ((irrklang.ISoundSource*)(p0))->release();
+                ((irrklang.ISoundSource*)(refCounted))->release();
                 break;
             case irrklang.IRefCounted.Recorder:
-                ((irrklang.IAudioRecorder*)(p0))->release();
+                ((irrklang.IAudioRecorder*)(refCounted))->release();
                 break;
         }
-        DestroyRefCounted(p0);
-        delete(p0);
+        DestroyRefCounted(refCounted);
+        delete(refCounted);
         return true;
     }
-    public static partial irrklang.Vector3D* ConstructVector(irrklang.Vector3D* p0, float p1, float p2, float p3)
+    public static partial irrklang.Vector3D* ConstructVector(irrklang.Vector3D* vector, float x, float y, float z)
     {
-        p0->X = p1;
-        p0->Y = p2;
-        p0->Z = p3;
-        return p0;
+        vector->X = x;
+        vector->Y = y;
+        vector->Z = z;
+        return vector;
     }
-    public static partial irrklang.Vector3D* ConstructVector(irrklang.Vector3D* p0, irrklang.Vector3D* p1)
+    public static partial irrklang.Vector3D* ConstructVector(irrklang.Vector3D* vector, irrklang.Vector3D* other)
     {
-        *p0 = *p1;
-        return p0;
+        *vector = *other;
+        return vector;
     }
     // The interface parts of the forwarders hold nothing but the native layout's table slots, so
     // their constructors and destructors clear them; the stand-in has no virtual bases, so the
     // most-derived flag of the Init forms changes nothing.
-    public static partial irrklang.ISoundStopEventReceiver* ConstructStopEventReceiver(irrklang.ISoundStopEventReceiver* p0)
+    public static partial irrklang.ISoundStopEventReceiver* ConstructStopEventReceiver(irrklang.ISoundStopEventReceiver* receiver)
     {
-        *p0 = default(irrklang.ISoundStopEventReceiver);
-        return p0;
+        *receiver = default(irrklang.ISoundStopEventReceiver);
+        return receiver;
     }
-    public static partial void DestroyStopEventReceiver(irrklang.ISoundStopEventReceiver* p0)
+    public static partial void DestroyStopEventReceiver(irrklang.ISoundStopEventReceiver* receiver)
     {
-        *p0 = default(irrklang.ISoundStopEventReceiver);
+        *receiver = default(irrklang.ISoundStopEventReceiver);
     }
-    public static partial irrklang.IFileReader* InitFileReader(irrklang.IFileReader* p0, int p1)
+    public static partial irrklang.IFileReader* InitFileReader(irrklang.IFileReader* reader, int mostDerived)
     {
-        *p0 = default(irrklang.IFileReader);
-        return p0;
+        *reader = default(irrklang.IFileReader);
+        return reader;
     }
-    public static partial void DestroyFileReader(irrklang.IFileReader* p0)
+    public static partial void DestroyFileReader(irrklang.IFileReader* reader)
     {
-        *p0 = default(irrklang.IFileReader);
+        *reader = default(irrklang.IFileReader);
     }
-    public static partial irrklang.IFileFactory* InitFileFactory(irrklang.IFileFactory* p0, int p1)
+    public static partial irrklang.IFileFactory* InitFileFactory(irrklang.IFileFactory* factory, int mostDerived)
     {
-        *p0 = default(irrklang.IFileFactory);
-        return p0;
+        *factory = default(irrklang.IFileFactory);
+        return factory;
     }
-    public static partial void DestroyFileFactory(irrklang.IFileFactory* p0)
+    public static partial void DestroyFileFactory(irrklang.IFileFactory* factory)
     {
-        *p0 = default(irrklang.IFileFactory);
+        *factory = default(irrklang.IFileFactory);
     }
 }
