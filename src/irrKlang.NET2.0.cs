@@ -18,17 +18,17 @@ internal unsafe partial class Module1
     [FixedAddressValueType]
     internal static int uninitialized = 0;
     [FixedAddressValueType]
-    internal static CrtImplementationDetails.Progress.State vtablesState = default(CrtImplementationDetails.Progress.State);
+    internal static CrtImplementationDetails.Progress.State vtablesState = CrtImplementationDetails.Progress.State.NotStarted;
     [FixedAddressValueType]
     internal static bool isDefaultDomain = false;
     [FixedAddressValueType]
-    internal static CrtImplementationDetails.Progress.State nativeState = default(CrtImplementationDetails.Progress.State);
+    internal static CrtImplementationDetails.Progress.State nativeState = CrtImplementationDetails.Progress.State.NotStarted;
     [FixedAddressValueType]
     internal static int initialized = 0;
     [FixedAddressValueType]
-    internal static CrtImplementationDetails.Progress.State perProcessState = default(CrtImplementationDetails.Progress.State);
+    internal static CrtImplementationDetails.Progress.State perProcessState = CrtImplementationDetails.Progress.State.NotStarted;
     [FixedAddressValueType]
-    internal static CrtImplementationDetails.Progress.State perAppDomainState = default(CrtImplementationDetails.Progress.State);
+    internal static CrtImplementationDetails.Progress.State perAppDomainState = CrtImplementationDetails.Progress.State.NotStarted;
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     public static extern void* _getFiberPtrId();
@@ -225,7 +225,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool NeedsInitialization()
     {
-        return ((HasPerProcessWork() && !initializedPerProcess) || (StartsNativeRuntime() && !initializedNativeFromCctor && __native_startup_state == default(__enative_startup_state))) ? true : false;
+        return ((HasPerProcessWork() && !initializedPerProcess) || (StartsNativeRuntime() && !initializedNativeFromCctor && __native_startup_state == __enative_startup_state.__uninitialized)) ? true : false;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool NeedsUninitialization()
@@ -246,19 +246,19 @@ internal unsafe partial class Module1
     }
     internal static void ResetPerProcessState()
     {
-        perProcessState = default(CrtImplementationDetails.Progress.State);
+        perProcessState = CrtImplementationDetails.Progress.State.NotStarted;
     }
     internal static void ResetNativeState()
     {
-        nativeState = default(CrtImplementationDetails.Progress.State);
+        nativeState = CrtImplementationDetails.Progress.State.NotStarted;
     }
     internal static void ResetPerAppDomainState()
     {
-        perAppDomainState = default(CrtImplementationDetails.Progress.State);
+        perAppDomainState = CrtImplementationDetails.Progress.State.NotStarted;
     }
     internal static void ResetVtablesState()
     {
-        vtablesState = default(CrtImplementationDetails.Progress.State);
+        vtablesState = CrtImplementationDetails.Progress.State.NotStarted;
     }
     internal static unsafe void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* support)
     {
@@ -284,7 +284,7 @@ internal unsafe partial class Module1
         if (initializedNative)
         {
             _cexit();
-            __native_startup_state = default(__enative_startup_state);
+            __native_startup_state = __enative_startup_state.__uninitialized;
             initializedNative = false;
         };
         initializedNativeFromCctor = false;
@@ -534,7 +534,7 @@ internal unsafe partial class Module1
             // 32; the start pointer is stored encoded and must be decoded before use.
             System.IntPtr memory = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
             void* block = (void*)(memory.ToPointer());
-            __onexitbegin_m = (void**)_encode_pointer((void*)(block));
+            __onexitbegin_m = (void**)_encode_pointer(block);
             __onexitend_m = __onexitbegin_m;
             __exit_list_size = 32;
             result = 1;
@@ -550,7 +550,7 @@ internal unsafe partial class Module1
         {
             System.IntPtr memory = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
             void* block = (void*)(memory.ToPointer());
-            __onexitbegin_app_domain = (void**)_encode_pointer((void*)(block));
+            __onexitbegin_app_domain = (void**)_encode_pointer(block);
             __onexitend_app_domain = __onexitbegin_app_domain;
             __exit_list_size_app_domain = 32;
         }
@@ -581,7 +581,7 @@ internal unsafe partial class Module1
         // The native object is addressed 28 bytes past the forwarder pointer it was given; this
         // offset must match the native class layout, or the wrong object is torn down and freed.
         IrrKlang.StreamForwarder* baseObject = (IrrKlang.StreamForwarder*)((sbyte*)(forwarder) + 28);
-        DestroyStreamForwarderParts((IrrKlang.StreamForwarder*)(baseObject));
+        DestroyStreamForwarderParts(baseObject);
         DestroyRefCounted((irrklang.IRefCounted*)(baseObject));
     }
     internal static unsafe irrklang.IFileReader* CreateFileReader(IrrKlang.FileFactoryForwarder* factory, sbyte* filename)
@@ -607,7 +607,7 @@ internal unsafe partial class Module1
             {
                 if (memory != null)
                 {
-                    reader = ConstructStreamForwarder(memory, (System.IO.Stream)(stream), filename, 1);
+                    reader = ConstructStreamForwarder(memory, stream, filename, 1);
                 }
                 constructed = true;
             }
@@ -630,7 +630,7 @@ internal unsafe partial class Module1
     {
         // Offset 8 of the stream forwarder holds the GC handle to the managed stream; size,
         // position and seek all read it from there.
-        IrrKlang.StreamForwarder* streamRoot = (IrrKlang.StreamForwarder*)((sbyte*)(forwarder) + 8);
+        StreamRoot* streamRoot = (StreamRoot*)((sbyte*)(forwarder) + 8);
         int value = *((int*)(streamRoot));
         System.IntPtr pointer = new(value);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)((System.IntPtr)pointer);
@@ -659,7 +659,7 @@ internal unsafe partial class Module1
                     {
                         origin = System.IO.SeekOrigin.Current;
                     }
-                    GetStreamTarget((StreamRoot*)(streamRoot)).Seek(finalPos, (System.IO.SeekOrigin)(origin));
+                    GetStreamTarget(streamRoot).Seek(finalPos, origin);
                 }
                 catch (Exception)
                 {
@@ -676,8 +676,8 @@ internal unsafe partial class Module1
     {
         // Reads up to sizeToRead bytes of the stream at offset 8 into the native buffer and gives
         // the count read; -1 means the stream threw and 0 that it is null or at its end.
-        IrrKlang.StreamForwarder* streamRoot = (IrrKlang.StreamForwarder*)((sbyte*)(forwarder) + 8);
-        System.IO.Stream stream = GetStream((StreamRoot*)(streamRoot));
+        StreamRoot* streamRoot = (StreamRoot*)((sbyte*)(forwarder) + 8);
+        System.IO.Stream stream = GetStream(streamRoot);
         if (stream != null)
         {
             try
@@ -698,13 +698,13 @@ internal unsafe partial class Module1
     {
         try
         {
-            IrrKlang.StreamForwarder* streamRoot = (IrrKlang.StreamForwarder*)((sbyte*)(forwarder) + 8);
-            System.IO.Stream stream = ((System.IO.Stream)(GetStream((StreamRoot*)(streamRoot))));
+            StreamRoot* streamRoot = (StreamRoot*)((sbyte*)(forwarder) + 8);
+            System.IO.Stream stream = GetStream(streamRoot);
             if (stream != null)
             {
                 // Length is truncated to 32 bits without a check, so a stream of 5,000,000,000
                 // bytes reports 705,032,704; -1 signals an exception and 0 a null stream.
-                int size = unchecked((int)(GetStreamTarget((StreamRoot*)(streamRoot)).Length));
+                int size = unchecked((int)(GetStreamTarget(streamRoot).Length));
                 return size;
             }
         }
@@ -718,13 +718,13 @@ internal unsafe partial class Module1
     {
         try
         {
-            IrrKlang.StreamForwarder* streamRoot = (IrrKlang.StreamForwarder*)((sbyte*)(forwarder) + 8);
-            System.IO.Stream stream = ((System.IO.Stream)(GetStream((StreamRoot*)(streamRoot))));
+            StreamRoot* streamRoot = (StreamRoot*)((sbyte*)(forwarder) + 8);
+            System.IO.Stream stream = GetStream(streamRoot);
             if (stream != null)
             {
                 // Position is truncated to 32 bits like the size; -1 means the stream threw and 0
                 // means it is null.
-                int position = unchecked((int)(GetStreamTarget((StreamRoot*)(streamRoot)).Position));
+                int position = unchecked((int)(GetStreamTarget(streamRoot).Position));
                 return position;
             }
         }
@@ -978,7 +978,7 @@ internal unsafe partial class Module1
     [FixedAddressValueType]
     internal static void** __onexitend_m = null;
     [FixedAddressValueType]
-    internal static __enative_startup_state __native_startup_state = default(__enative_startup_state);
+    internal static __enative_startup_state __native_startup_state = __enative_startup_state.__uninitialized;
     [FixedAddressValueType]
     internal static uint __native_dllmain_reason = uint.MaxValue;
     [FixedAddressValueType]
@@ -1099,8 +1099,8 @@ internal unsafe partial class Module1
         // The list and its entries are stored encoded; the newest entry runs first, and the block
         // from _initatexit_m or _initatexit_app_domain is freed after the last. The lists are
         // typed void** as Mono cannot load a pointer to a function pointer type.
-        void** begin = (void**)_decode_pointer((void*)(encodedBegin));
-        void** end = (void**)_decode_pointer((void*)(encodedEnd));
+        void** begin = (void**)_decode_pointer(encodedBegin);
+        void** end = (void**)_decode_pointer(encodedEnd);
         if (begin != null)
         {
             while (--end >= begin)
