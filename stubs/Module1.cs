@@ -66,7 +66,7 @@ internal unsafe partial class Module1
         engine->Driver = driver;
         engine->Options = options;
         engine->Device = CopyString(deviceID);
-        engine->Lists = (int)(IntPtr)(GCHandle.Alloc(new irrklang.SoundEngineLists()));
+        engine->ListsHandle = (int)(IntPtr)(GCHandle.Alloc(new irrklang.SoundEngineLists()));
         ConstructVector(&engine->ListenerLookDirection, 0f, 0f, 1f);
         ConstructVector(&engine->ListenerUpVector, 0f, 1f, 0f);
         PrintDebugInfo(options, "engine created with driver {0}, options {1}, device {2}", (IrrKlang.SoundOutputDriver)(driver), options, device);

@@ -149,16 +149,16 @@ namespace irrklang
         internal int Driver;
         internal int Options;
         internal sbyte* Device;
-        internal int Lists;
+        internal int ListsHandle;
         internal Vector3D ListenerPosition;
         internal Vector3D ListenerLookDirection;
         internal Vector3D ListenerVelocity;
         internal Vector3D ListenerUpVector;
-        internal SoundEngineLists State
+        internal SoundEngineLists Lists
         {
             get
             {
-                return (SoundEngineLists)(GCHandle.FromIntPtr(new IntPtr(this.Lists)).Target);
+                return (SoundEngineLists)(GCHandle.FromIntPtr(new IntPtr(this.ListsHandle)).Target);
             }
         }
         internal ISound* play2D(sbyte* soundFileName, bool playLooped, bool startPaused, int streamMode, bool enableSoundEffects)
@@ -186,13 +186,13 @@ namespace irrklang
         {
             string name = new string(fileName);
             this.Print("addSoundSourceFromFile(\"{0}\", stream mode {1}, preload {2})", name, streamMode, preload);
-            return this.State.Sources.ContainsKey(name) ? null : this.load(fileName, streamMode);
+            return this.Lists.Sources.ContainsKey(name) ? null : this.load(fileName, streamMode);
         }
         internal ISoundSource* addSoundSourceFromMemory(void* memory, int sizeInBytes, sbyte* soundName, bool copyMemory)
         {
             string name = new string(soundName);
             this.Print("addSoundSourceFromMemory({0} bytes, \"{1}\", copy {2})", sizeInBytes, name, copyMemory);
-            return this.State.Sources.ContainsKey(name) ? null : this.addSource(name, (byte*)(memory), sizeInBytes, 0);
+            return this.Lists.Sources.ContainsKey(name) ? null : this.addSource(name, (byte*)(memory), sizeInBytes, 0);
         }
         internal ISoundSource* getSoundSource(sbyte* soundName, bool addIfNotFound)
         {
@@ -202,7 +202,7 @@ namespace irrklang
         internal void addFileFactory(IFileFactory* fileFactory)
         {
             this.Print("addFileFactory()");
-            this.State.FileFactories.Add((IntPtr)(fileFactory));
+            this.Lists.FileFactories.Add((IntPtr)(fileFactory));
         }
         /// <summary>
         /// Stops every sound the engine plays, telling each receiver, and lets go of its sounds,
@@ -210,7 +210,7 @@ namespace irrklang
         /// </summary>
         internal void release()
         {
-            SoundEngineLists lists = this.State;
+            SoundEngineLists lists = this.Lists;
             this.Print("released: stops {0} sounds", lists.Sounds.Count);
             foreach (IntPtr sound in lists.Sounds)
             {
@@ -227,7 +227,7 @@ namespace irrklang
                 Module1.DestroyFileFactory((IFileFactory*)(factory));
                 Module1.delete((void*)(factory));
             }
-            GCHandle.FromIntPtr(new IntPtr(this.Lists)).Free();
+            GCHandle.FromIntPtr(new IntPtr(this.ListsHandle)).Free();
             Module1.delete(this.Device);
         }
         private ISound* play(sbyte* soundFileName, Vector3D* position, bool playLooped, bool startPaused, int streamMode, bool enableSoundEffects)
@@ -256,13 +256,13 @@ namespace irrklang
             sound->Paused = startPaused;
             sound->StreamMode = streamMode;
             sound->SoundEffects = enableSoundEffects;
-            this.State.Sounds.Add((IntPtr)(sound));
+            this.Lists.Sounds.Add((IntPtr)(sound));
             return sound;
         }
         private ISoundSource* findSource(sbyte* soundName, bool addIfNotFound)
         {
             IntPtr source;
-            if (this.State.Sources.TryGetValue(new string(soundName), out source))
+            if (this.Lists.Sources.TryGetValue(new string(soundName), out source))
             {
                 return (ISoundSource*)(source);
             }
@@ -276,7 +276,7 @@ namespace irrklang
         private ISoundSource* load(sbyte* soundName, int streamMode)
         {
             string name = new string(soundName);
-            List<IntPtr> factories = this.State.FileFactories;
+            List<IntPtr> factories = this.Lists.FileFactories;
             for (int i = factories.Count - 1; i >= 0; i--)
             {
                 IrrKlang.StreamForwarder* reader = (IrrKlang.StreamForwarder*)(Module1.CreateFileReader((IrrKlang.FileFactoryForwarder*)(factories[i]), soundName));
@@ -324,7 +324,7 @@ namespace irrklang
             Buffer.MemoryCopy(data, source->Data, size, size);
             source->Size = size;
             source->StreamMode = streamMode;
-            this.State.Sources.Add(name, (IntPtr)(source));
+            this.Lists.Sources.Add(name, (IntPtr)(source));
             return source;
         }
         private void Print(string format, params object[] args)

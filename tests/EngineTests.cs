@@ -25,7 +25,7 @@ public unsafe class EngineTests : IDisposable
 	// The native sound that the engine played last.
 	internal static irrklang.ISound* LastSound(ISoundEngine engine)
 	{
-		System.Collections.Generic.List<IntPtr> sounds = engine.internalGetNativeEngine()->State.Sounds;
+		System.Collections.Generic.List<IntPtr> sounds = engine.internalGetNativeEngine()->Lists.Sounds;
 		return (irrklang.ISound*)sounds[sounds.Count - 1];
 	}
 
