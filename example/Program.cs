@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using IrrKlang;
 
-// Runs the library's jobs on one sound file and prints what each returned; the engine's own lines
+// Calls the library on one sound file and prints what each call returned; the engine's own lines
 // come from its PrintDebugInfoToStdOut option.
 class StopReceiver : ISoundStopEventReceiver
 {
